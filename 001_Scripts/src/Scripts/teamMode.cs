@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class teamMode : MonoBehaviour {
+
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}
