@@ -187,6 +187,7 @@ public class GameManager : MonoBehaviour {
 		}
 	}
 	public void loadPlayersPrefab(){
+		playerPrefab = (GameObject)Resources.Load("Prefabs/players/tPlayer");
 	}
 	void OnEnable(){
 		AdBuddizManager.didFailToShowAd += new AdBuddizManager.DidFailToShowAd(DidFailToShowAd);
@@ -717,7 +718,6 @@ public class GameManager : MonoBehaviour {
 							iTween.PunchScale(clickHit.transform.gameObject,new Vector3(0.1f,0.1f,0),0.6f);
 						}else{
 							xManager.overwriteFiles();
-							Application.LoadLevel(Application.loadedLevel);
 						}
 					}
 					if(tagDown == "PitonOption" && clickHit.collider.tag == "PitonOption"){
@@ -865,6 +865,8 @@ public class GameManager : MonoBehaviour {
 	public void hideRater(){
 	}
 	public void createRipple(Vector2 _pos,float _startRad,float _endRad,float _time,float _startedAlpha){
+		GameObject ripple = (GameObject)Instantiate(Resources.Load("Prefabs/ripple"));
+		ripple.GetComponent<rippleEffect>().startRipple(_pos,_startRad,_endRad,_time,_startedAlpha);
 	}
 	IEnumerator showFacebook() {
 		Application.OpenURL("fb://profile/000000000000000");

@@ -74,6 +74,7 @@ public class copyXML : MonoBehaviour {
 	}
 	
 	public void overwriteFiles() {
+		StartCoroutine(overwriteFilesRoutine());
 	}
 	
 	IEnumerator overwriteFilesRoutine() {

@@ -31,7 +31,7 @@ public class cutsceneManager : MonoBehaviour {
 		
 		XmlNodeList cs = xmlDoc.GetElementsByTagName("Cut");
 		foreach(XmlNode cut in cs) {
-			if(cut.Attributes["ID"].InnerText == "cIntro" + gManager.pManager.Puzzles.curWorld) {
+			if(cut.Attributes["ID"].InnerText == curID) {
 				XmlElement temp = (XmlElement)cut;
 				temp.SetAttribute("done", "True");
 			}
@@ -40,6 +40,9 @@ public class cutsceneManager : MonoBehaviour {
 	
 	public void playCut(string ID) {
 		curID = ID;
+		curCut = (GameObject)Instantiate(Resources.Load("Prefabs/Cutscenes/"+curID));
+		playing = true;
+		curTimeBeforePass = timeBeforePass;
 		StartCoroutine(waitForOpenedDoors());
 	}
 	

@@ -424,7 +424,7 @@ public class newTeamMode : MonoBehaviour {
 						
 						foreach (coastersInv coaster in Coasters) {
 						
-							if (coaster.otThis.gameObject.name == clickHit.collider.gameObject.name) {
+							if (coaster.otThis.gameObject == clickHit.collider.gameObject) {
 								
 								if (equipedSlot != selectedSlot && selectedSlot == coaster.slot) {
 									
