@@ -72,16 +72,18 @@ public class OTObject : MonoBehaviour
 	float alpha_ = 1;
 	bool visible_ = true, mouseOver;
 
-	public Vector2 position { get { return transform.position; } set { transform.position = new Vector3(value.x, value.y, transform.position.z); } }
+	// Position and rotation are the transform's local ones, as in Orthello; the depth (z) is the object's own and stays.
+	public Vector2 position { get { return transform.localPosition; } set { transform.localPosition = new Vector3(value.x, value.y, float.IsNaN(depth_) ? transform.localPosition.z : depth_); } }
 	public Vector2 _position { get { return position; } set { position = value; } }
 	public Vector2 size { get { return transform.localScale; } set { transform.localScale = new Vector3(value.x, value.y, transform.localScale.z); } }
 	public Vector2 _size { get { return size; } set { size = value; } }
-	public float rotation { get { return transform.eulerAngles.z; } set { transform.eulerAngles = new Vector3(0, 0, value); } }
+	public float rotation { get { return transform.localRotation.eulerAngles.z; } set { transform.localRotation = Quaternion.Euler(0, 0, value); } }
 	public float _rotation { get { return rotation; } set { rotation = value; } }
+	float depth_ = float.NaN;
 	public int depth
 	{
-		get { return Mathf.RoundToInt(transform.position.z); }
-		set { transform.position = new Vector3(transform.position.x, transform.position.y, value); }
+		get { return Mathf.RoundToInt(float.IsNaN(depth_) ? transform.localPosition.z : depth_); }
+		set { depth_ = value; transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, value); }
 	}
 	public float alpha
 	{
@@ -105,6 +107,7 @@ public class OTObject : MonoBehaviour
 
 	void Update()
 	{
+		if (!float.IsNaN(depth_) && transform.localPosition.z != depth_) depth = depth;
 		if (onMouseEnterOT == null && onMouseExitOT == null) return;
 		Collider c = collider;
 		bool over = c != null && c.enabled && c.bounds.Contains2D(OT.view.mouseWorldPosition);

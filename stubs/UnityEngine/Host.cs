@@ -31,11 +31,14 @@ namespace UnityEngine
 		{
 			foreach (var g in sceneObjects.ToList()) g.destroyed = true;
 			sceneObjects.Clear(); behaviours.Clear(); destroyQueue.Clear(); resources.Clear(); scenes.Clear(); sceneNames.Clear();
-			pendingLevel = null; log.Clear();
+			pendingLevel = null; log.Clear(); errors.Clear(); reported.Clear();
 			Time.time = 0; Time.deltaTime = 0; Time.timeScale = 1;
 			Input.Reset(); Physics.Reset(); Social.reports.Clear(); Application.openedURLs.Clear();
 			if (SceneUnloaded != null) SceneUnloaded();
 		}
+
+		// The live objects of the loaded scene.
+		public static GameObject[] SceneObjects { get { return sceneObjects.Where(g => !g.destroyed && g.activeInHierarchy).ToArray(); } }
 
 		public static void RegisterScene(int index, string name, Action build)
 		{
@@ -146,7 +149,7 @@ namespace UnityEngine
 				object r = m.Invoke(b, m.GetParameters().Length == 0 ? null : args);
 				if (r is IEnumerator) b.StartCoroutine((IEnumerator)r);
 			}
-			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+			catch (TargetInvocationException e) { Report(e.InnerException, b.GetType().Name + "." + message); }
 		}
 		internal static void Send(GameObject go, string message, object arg)
 		{
@@ -168,9 +171,19 @@ namespace UnityEngine
 			{
 				if (!c.routine.MoveNext()) { c.done = true; return; }
 			}
-			catch (Exception e) { c.done = true; Debug.LogException(e); return; }
+			catch (Exception e) { c.done = true; Report(e, "coroutine"); return; }
 			c.waitingFor = c.routine.Current;
 			if (c.waitingFor is WaitForSeconds) c.resumeTime = Time.time + ((WaitForSeconds)c.waitingFor).seconds;
+		}
+
+		// An exception in a script is logged, once for each place, and the frame goes on (as the engine does).
+		static readonly HashSet<string> reported = new HashSet<string>();
+		public static readonly List<Exception> errors = new List<Exception>();
+		static void Report(Exception e, string where)
+		{
+			errors.Add(e);
+			string site = where + ": " + e.GetType().Name + " " + e.StackTrace;
+			if (reported.Add(site)) Debug.Log(e.GetType().Name + " in " + where + ": " + e.Message + "\n" + e.StackTrace);
 		}
 
 		internal static void DestroyNow(Object o)
@@ -213,7 +226,6 @@ namespace UnityEngine
 			Host.log.Add(s);
 			if (Host.echoLog) Console.WriteLine(s);
 		}
-		public static void LogException(Exception e) { Log("Exception: " + e); }
 	}
 
 	public static class Application
@@ -261,7 +273,7 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int b) { return downEdge[b]; }
 		public static bool GetMouseButtonUp(int b) { return upEdge[b]; }
 		public static bool GetKeyDown(KeyCode k) { return framesKeys.Contains(k); }
-		public static int touchCount { get { return held[0] || downEdge[0] ? 1 : 0; } }
+		public static int touchCount { get { return held[0] ? 1 : 0; } }
 	}
 
 	public class YieldInstruction { }

@@ -146,13 +146,23 @@ namespace UnityEngine
 				position = world;
 			}
 		}
+		// A child turns with its parent about z; the parents' scale is not applied.
 		public Vector3 position
 		{
-			get { return parent_ == null ? localPosition : parent_.position + localPosition; }
-			set { localPosition = parent_ == null ? value : value - parent_.position; }
+			get { return parent_ == null ? localPosition : parent_.position + Turn(localPosition, parent_.eulerAngles.z); }
+			set { localPosition = parent_ == null ? value : Turn(value - parent_.position, -parent_.eulerAngles.z); }
 		}
-		public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
-		public Vector3 eulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
+		public Quaternion rotation
+		{
+			get { return parent_ == null ? localRotation : Quaternion.Euler(0, 0, parent_.eulerAngles.z + localRotation.eulerAngles.z); }
+			set { localRotation = parent_ == null ? value : Quaternion.Euler(0, 0, value.eulerAngles.z - parent_.eulerAngles.z); }
+		}
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+		static Vector3 Turn(Vector3 v, float degrees)
+		{
+			double a = degrees * Math.PI / 180, c = Math.Cos(a), s = Math.Sin(a);
+			return new Vector3((float)(v.x * c - v.y * s), (float)(v.x * s + v.y * c), v.z);
+		}
 		public Vector3 up
 		{
 			get { float a = eulerAngles.z * Mathf.Deg2Rad; return new Vector3(-(float)Math.Sin(a), (float)Math.Cos(a), 0); }

@@ -11,14 +11,14 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public bool isTrigger;
-		public Vector3 center;
+		public Vector3 center, size = Vector3.one;
 		public Bounds bounds
 		{
 			get
 			{
 				Vector3 s = transform.localScale;
-				Vector3 size = new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z));
-				return new Bounds(transform.position + new Vector3(center.x * s.x, center.y * s.y, center.z * s.z), size);
+				return new Bounds(transform.position + new Vector3(center.x * s.x, center.y * s.y, center.z * s.z),
+					new Vector3(Math.Abs(s.x * size.x), Math.Abs(s.y * size.y), Math.Abs(s.z * size.z)));
 			}
 		}
 		internal bool Live { get { return enabled && !destroyed && gameObject.activeInHierarchy && !gameObject.isAsset; } }
@@ -83,7 +83,7 @@ namespace UnityEngine
 				Collider c = rb.collider;
 				foreach (var o in all)
 				{
-					if (c == null || !c.Live || o == c || o.gameObject == c.gameObject || !o.Live) continue;
+					if (c == null || !c.Live || o == c || !o.Live || IsPartOf(o.transform, rb.transform)) continue;
 					var key = Tuple.Create(c, o);
 					bool overlap = c.bounds.Intersects2D(o.bounds);
 					bool was = touching.Contains(key) || touching.Contains(Tuple.Create(o, c));
@@ -106,6 +106,12 @@ namespace UnityEngine
 				}
 			}
 			touching.RemoveWhere(k => k.Item1.destroyed || k.Item2.destroyed);
+		}
+
+		static bool IsPartOf(Transform t, Transform body)
+		{
+			for (; t != null; t = t.parent) if (t == body) return true;
+			return false;
 		}
 
 		static Vector3 Closest(Bounds b, Vector3 p)
