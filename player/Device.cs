@@ -25,6 +25,18 @@ public class Device
 		return new Device();
 	}
 
+	// The data folder shipped with the scripts, found above the program or the working folder.
+	public static string ShippedData()
+	{
+		foreach (var start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
+			for (var d = new DirectoryInfo(start); d != null; d = d.Parent)
+			{
+				string p = Path.Combine(d.FullName, "002_Assets", "src", "Assets", "StreamingAssets");
+				if (Directory.Exists(p)) return p;
+			}
+		throw new DirectoryNotFoundException("the shipped data folder 002_Assets/src/Assets/StreamingAssets");
+	}
+
 	public void Frames(int n) { for (int i = 0; i < n; i++) Host.Frame(FrameTime); }
 	public void Wait(float seconds) { Frames(Math.Max(1, (int)Math.Round(seconds / FrameTime))); }
 

@@ -19,23 +19,11 @@ static class Program
 				default: Console.Error.WriteLine("unknown option " + args[i]); return 2;
 			}
 		}
-		var device = Device.Boot(data ?? ShippedData(), save, scene);
+		var device = Device.Boot(data ?? Device.ShippedData(), save, scene);
 		TextReader commands = input == null ? Console.In : new StreamReader(input);
 		string line;
 		while ((line = commands.ReadLine()) != null)
 			if (!device.Run(line)) Console.Error.WriteLine("unknown command: " + line);
 		return 0;
-	}
-
-	// The data folder shipped with the scripts, found above the program or the working folder.
-	static string ShippedData()
-	{
-		foreach (var start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
-			for (var d = new DirectoryInfo(start); d != null; d = d.Parent)
-			{
-				string p = Path.Combine(d.FullName, "002_Assets", "src", "Assets", "StreamingAssets");
-				if (Directory.Exists(p)) return p;
-			}
-		throw new DirectoryNotFoundException("the shipped data folder 002_Assets/src/Assets/StreamingAssets");
 	}
 }
