@@ -81,7 +81,7 @@ static class Prefabs
 		Make.Col(w.gameObject, "walls");
 		if (path.EndsWith("2GD"))
 		{
-			var g = w.gameObject.AddComponent<graphicDependsRot>();
+			var g = Make.Script<graphicDependsRot>(w.gameObject);
 			g.factor = 90; g.possibles = new[] { 0, 1, 2, 3 };
 		}
 		if (path.EndsWith("Plein")) w.gameObject.AddComponent<forceRot>().otThis = w;

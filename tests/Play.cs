@@ -19,11 +19,11 @@ public sealed class Play : IDisposable
 
 	// installed: the save folder already holds the files the first start copies there.
 	// before: changes made to the save files before the game starts.
-	public Play(string scene = "0", bool installed = false, Action<Play> before = null)
+	public Play(string scene = "0", bool installed = false, Action<Play> before = null, string data = null)
 	{
 		Data = Path.Combine(root, "data");
 		Save = Path.Combine(root, "save");
-		Copy(Device.ShippedData(), Data);
+		Copy(data ?? Device.ShippedData(), Data);
 		Directory.CreateDirectory(Save);
 		if (installed) Copy(Data, Save);
 		if (before != null) before(this);
@@ -37,7 +37,22 @@ public sealed class Play : IDisposable
 		foreach (var f in Directory.GetFiles(from)) File.Copy(f, Path.Combine(to, Path.GetFileName(f)), true);
 	}
 
-	public void Do(params string[] lines) { foreach (var l in lines) Assert.True(Device.Run(l), l); }
+	// Input commands; a script's exception fails the test.
+	public void Do(params string[] lines)
+	{
+		foreach (var l in lines)
+		{
+			Assert.True(Device.Run(l), l);
+			Assert.True(Host.errors.Count == 0, Host.errors.Count > 0 ? Host.errors[0].ToString() : "");
+		}
+	}
+
+	// The screen point of an object's collider centre, as a tap command takes it.
+	public static string At(Component c)
+	{
+		Vector3 s = Camera.mainCamera.WorldToScreenPoint(c.collider != null ? c.collider.bounds.center : c.transform.position);
+		return s.x + " " + s.y;
+	}
 	public GameManager Game { get { return GameObject.Find("OT").GetComponent<GameManager>(); } }
 	public Actors Token { get { return Game.Player; } }
 
