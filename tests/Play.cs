@@ -101,12 +101,26 @@ public sealed class Play : IDisposable
 	// From the village: the pub, the level's icon, the doors, then the shots counter dismissed.
 	public Play Level(int world, int level)
 	{
-		Do("tap " + Pubs[world - 1] + "(Clone)", "wait 1.5", "tap " + Icon(level + 1), "wait 3.5", "tap 480 600", "wait 1");
+		Do("tap " + Pubs[world - 1] + "(Clone)", "wait 1.5", "tap " + Icon(level + 1), "wait 4.5", "tap 480 600", "wait 1");
 		return this;
 	}
 
 	// The token's throw: pulled on the table from the top of the screen, the other way from where it should go.
-	public void Throw(float dx, float dy) { Do(string.Format("drag 480 570 {0} {1}", 480 - dx, 570 - dy)); }
+	public void Throw(float dx, float dy) { Do(string.Format(System.Globalization.CultureInfo.InvariantCulture, "drag 480 570 {0} {1}", 480 - dx, 570 - dy)); }
+
+	// A throw that brings the token to rest at a world point: with drag 2 at 30 frames a second it
+	// travels 0.4667 times its starting speed, which is the pull over maxDist times maxForce.
+	public void ThrowTo(float x, float y)
+	{
+		Vector2 d = new Vector2(x, y) - Token.otActor.position;
+		Vector2 pull = d.normalized * (d.magnitude / 0.46667f / Token.maxForce * Token.maxDist);
+		Throw(pull.x, pull.y);
+	}
+
+	public static void Near(Vector2 expected, Vector2 actual, float tolerance = 1)
+	{
+		Assert.True((expected - actual).magnitude <= tolerance, "expected " + expected + " near " + actual);
+	}
 
 	public void Dispose()
 	{
