@@ -158,7 +158,7 @@ static class Prefabs
 		var punch = Make.Thing<puncher>("puncher", null, 0, 0, Tile, Tile, 0);
 		punch.punchState = Make.Script<puncherHit>(punch.punch.gameObject);
 		punch.punch.size = new Vector2(0.6f, 1);
-		Make.Col(punch.punch.gameObject, "glove", true).size = new Vector3(250, 150, 1);
+		Make.Col(punch.punch.gameObject, "glove", true).size = new Vector3(250, 100, 1);
 		Make.Col(Make.Obj("btnPunch", punch.transform, 0, 0, -12, 120, 120), "puncher", true);
 		punch.timePunch = 0.6f; punch.distPunch = Tile; punch.frameNormal = 0; punch.framePunched = 1;
 		Make.Prefab("Prefabs/puncher", punch.gameObject);

@@ -169,7 +169,7 @@ public static class Scenes
 		menu.btns = new buttons[4];
 		for (int i = 0; i < 4; i++)
 		{
-			var b = Make.Sprite("btn" + (buttons.btnType)i, menu.transform, -150 + 100 * i, -250, 80, 80, -30);
+			var b = Make.Sprite("btn" + (buttons.btnType)i, menu.transform, -150 + 100 * i, -2000, 80, 80, -30);
 			Make.Col(b.gameObject);
 			menu.btns[i] = b.gameObject.AddComponent<buttons>();
 			menu.btns[i].type = (buttons.btnType)i;

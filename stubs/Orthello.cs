@@ -73,7 +73,14 @@ public class OTObject : MonoBehaviour
 	bool visible_ = true, mouseOver;
 
 	// Position and rotation are the transform's local ones, as in Orthello; the depth (z) is the object's own and stays.
-	public Vector2 position { get { return transform.localPosition; } set { transform.localPosition = new Vector3(value.x, value.y, float.IsNaN(depth_) ? transform.localPosition.z : depth_); } }
+	// A position given to the sprite is kept with it, so a copy made elsewhere (Instantiate at a point) takes its place when it starts.
+	Vector2 placedAt;
+	bool placed;
+	public Vector2 position
+	{
+		get { return transform.localPosition; }
+		set { placedAt = value; placed = true; transform.localPosition = new Vector3(value.x, value.y, float.IsNaN(depth_) ? transform.localPosition.z : depth_); }
+	}
 	public Vector2 _position { get { return position; } set { position = value; } }
 	public Vector2 size { get { return transform.localScale; } set { transform.localScale = new Vector3(value.x, value.y, transform.localScale.z); } }
 	public Vector2 _size { get { return size; } set { size = value; } }
@@ -103,6 +110,11 @@ public class OTObject : MonoBehaviour
 	{
 		Vector2 d = target - position;
 		rotation = Mathf.Atan2(d.y, d.x) * Mathf.Rad2Deg;
+	}
+
+	void Start()
+	{
+		if (placed) position = placedAt;
 	}
 
 	void Update()

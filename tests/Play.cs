@@ -105,8 +105,8 @@ public sealed class Play : IDisposable
 		return this;
 	}
 
-	// The token's throw: pulled on the table from the top of the screen, the other way from where it should go.
-	public void Throw(float dx, float dy) { Do(string.Format(System.Globalization.CultureInfo.InvariantCulture, "drag 480 570 {0} {1}", 480 - dx, 570 - dy)); }
+	// The token's throw: pulled on the table above the middle of the screen, the other way from where it should go.
+	public void Throw(float dx, float dy) { Do(string.Format(System.Globalization.CultureInfo.InvariantCulture, "drag 480 420 {0} {1}", 480 - dx, 420 - dy)); }
 
 	// A throw that brings the token to rest at a world point: with drag 2 at 30 frames a second it
 	// travels 0.4667 times its starting speed, which is the pull over maxDist times maxForce.
