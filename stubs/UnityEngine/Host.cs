@@ -33,7 +33,7 @@ namespace UnityEngine
 			sceneObjects.Clear(); behaviours.Clear(); destroyQueue.Clear(); resources.Clear(); scenes.Clear(); sceneNames.Clear();
 			pendingLevel = null; log.Clear(); errors.Clear(); reported.Clear();
 			Time.time = 0; Time.deltaTime = 0; Time.timeScale = 1;
-			Input.Reset(); Physics.Reset(); Social.reports.Clear(); Application.openedURLs.Clear();
+			Input.Reset(); Physics.Reset(); Social.reports.Clear(); Social.achievementsUIShown = 0; AndroidJavaObject.created.Clear(); Application.openedURLs.Clear();
 			if (SceneUnloaded != null) SceneUnloaded();
 		}
 
