@@ -12,8 +12,10 @@ public static class Scenes
 		Host.RegisterScene(3, "editor", Editor);
 	}
 
+	// Every scene has Orthello's "OT" object; in the game it carries the managers.
 	static Camera Cam(float z)
 	{
+		Make.Obj("OT");
 		var go = Make.Obj("Main Camera", null, 0, 0, z);
 		go.tag = "MainCamera";
 		return go.AddComponent<Camera>();
@@ -54,12 +56,12 @@ public static class Scenes
 	{
 		var cam = Cam(-1000);
 		var camEffect = cam.gameObject.AddComponent<cameraEffect>();
+		var ot = GameObject.Find("OT");
+		ot.tag = "mainOT";
 		var atlas = Atlas("atlasInterface", "lvlEmpty", "lvlOneStar", "lvlTwoStars", "lvlThreeStars", "lvlTrophy", "lvlLocked", "zone", "zone_LOCKED", "zone_p", "zone_x");
 		var tokens = Atlas("atlasTokens", Prefabs.TokenFrames());
 		Make.Obj("AdMob").AddComponent<AdMobController>();
 
-		var ot = Make.Obj("OT");
-		ot.tag = "mainOT";
 		var pm = Make.Script<puzzleManager>(ot);
 		var puzzle = Make.Script<Puzzle>(ot);
 		var team = Make.Script<newTeamMode>(ot);
