@@ -221,7 +221,7 @@ public static class Scenes
 			Make.Col(pub.gameObject, "PitonPuzzle");
 			pub.World = w + 1;
 			pub.background.transform.localPosition = new Vector3(0, 0, 5);
-			Make.Script<showName>(pub.gameObject).namePub = pubs[w];
+			Make.Script<showName>(pub.gameObject);
 			v[slot[w]] = pub.gameObject;
 		}
 		v[4] = Piton("PitonTeam", "PitonTeam", null, 380, -250);
