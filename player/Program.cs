@@ -23,7 +23,16 @@ static class Program
 		TextReader commands = input == null ? Console.In : new StreamReader(input);
 		string line;
 		while ((line = commands.ReadLine()) != null)
-			if (!device.Run(line)) Console.Error.WriteLine("unknown command: " + line);
+		{
+			try
+			{
+				if (!device.Run(line)) Console.Error.WriteLine("unknown command: " + line);
+			}
+			catch (Exception e) when (e is ArgumentException || e is FormatException || e is InvalidOperationException)
+			{
+				Console.Error.WriteLine(line + ": " + e.Message);
+			}
+		}
 		return 0;
 	}
 }
