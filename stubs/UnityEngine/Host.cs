@@ -29,7 +29,7 @@ namespace UnityEngine
 
 		public static void Reset()
 		{
-			foreach (var g in sceneObjects.ToList()) g.destroyed = true;
+			foreach (var g in sceneObjects.ToList()) { g.destroyed = true; foreach (var c in g.components) c.destroyed = true; }
 			sceneObjects.Clear(); behaviours.Clear(); destroyQueue.Clear(); resources.Clear(); scenes.Clear(); sceneNames.Clear();
 			pendingLevel = null; log.Clear(); errors.Clear(); reported.Clear();
 			Time.time = 0; Time.deltaTime = 0; Time.timeScale = 1;
