@@ -219,7 +219,6 @@ public class OTTween
 		isRunning = true;
 		running.Add(this);
 	}
-	public OTTween(object owner, float duration) : this(owner, duration, OTEasing.Linear) { }
 
 	public OTTween Tween(string property, object to) { return Tween(property, null, to, easing); }
 	public OTTween Tween(string property, object to, OTEase ease) { return Tween(property, null, to, ease); }

@@ -91,7 +91,6 @@ namespace UnityEngine
 			if (FrameEnd != null) FrameEnd();
 			foreach (var o in destroyQueue.ToList()) if (!o.destroyed) DestroyNow(o);
 			destroyQueue.Clear();
-			Input.EndFrame();
 			if (pendingLevel != null) { object l = pendingLevel; pendingLevel = null; LoadLevel(l); }
 		}
 
@@ -267,7 +266,6 @@ namespace UnityEngine
 			for (int i = 0; i < 3; i++) { downEdge[i] = held[i] && !wasHeld[i]; upEdge[i] = !held[i] && wasHeld[i]; wasHeld[i] = held[i]; }
 			framesKeys.Clear(); framesKeys.UnionWith(keys); keys.Clear();
 		}
-		internal static void EndFrame() { }
 
 		public static bool GetMouseButton(int b) { return held[b]; }
 		public static bool GetMouseButtonDown(int b) { return downEdge[b]; }

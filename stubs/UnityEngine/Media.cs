@@ -58,7 +58,6 @@ namespace UnityEngine
 	// An orthographic camera: one world unit a screen pixel, the screen's centre at the camera's position.
 	public class Camera : Behaviour
 	{
-		public bool orthographic = true;
 		public static Camera mainCamera
 		{
 			get { return Host.sceneObjects.Where(g => !g.destroyed && g.activeInHierarchy).Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled); }

@@ -51,7 +51,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return this; } }
 
 		public GameObject(string name) : this(name, true) { }
-		public GameObject() : this("New Game Object") { }
 		internal GameObject(string name, bool register)
 		{
 			this.name = name;
@@ -94,7 +93,6 @@ namespace UnityEngine
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
 
 		// Sends a message by name to every behaviour of this object (iTween's "oncomplete").
 		public void SendMessage(string method)
@@ -123,7 +121,6 @@ namespace UnityEngine
 		public Renderer renderer { get { return gameObject.renderer; } }
 		public Collider collider { get { return gameObject.collider; } }
 		public Rigidbody rigidbody { get { return gameObject.rigidbody; } }
-		public Camera camera { get { return gameObject.camera; } }
 	}
 
 	public class Transform : Component, IEnumerable
