@@ -21,7 +21,7 @@ namespace UnityEngine
 		static object pendingLevel;
 		static readonly Dictionary<Type, Dictionary<string, MethodInfo>> methods = new Dictionary<Type, Dictionary<string, MethodInfo>>();
 
-		// Called each frame after LateUpdate by the tween replacements (they live in another assembly).
+		// Raised each frame after OnGUI (the Orthello and HOTween tweens advance on it) and when a scene is dropped.
 		public static event Action FrameEnd;
 		public static event Action SceneUnloaded;
 		public static readonly List<string> log = new List<string>();
