@@ -100,7 +100,7 @@ public class Device
 			var sprite = go.GetComponent<OTSprite>();
 			Vector3 p = go.transform.position;
 			string line = string.Format(CultureInfo.InvariantCulture, "{0} ({1:0}, {2:0})", go.name, p.x, p.y);
-			if (sprite != null) line += " frame " + (sprite.frameName ?? sprite.frameIndex.ToString());
+			if (sprite != null) line += " frame " + (string.IsNullOrEmpty(sprite.frameName) ? sprite.frameIndex.ToString() : sprite.frameName);
 			var text = go.GetComponent<OTTextSprite>();
 			if (text != null && text.text != "") line += " \"" + text.text + "\"";
 			yield return line;

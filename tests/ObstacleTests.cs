@@ -128,32 +128,29 @@ public class ObstacleTests
 	}
 
 	// Liquids and rolling mats come from the level editor's prefabs.
-	static float SpeedKeptInOneFrame(string prefab, out Actors token)
+	static float SpeedKeptInOneFrame(string prefab)
 	{
-		var p = At(1, 5);
-		token = p.Token;
-		var o = (GameObject)Object.Instantiate(Resources.Load(prefab));
-		o.GetComponent<OTObject>().position = new Vector2(0, -100);
-		p.ThrowTo(300, 0);
-		p.Do("wait 0.2");
-		float before = token.rigidbody.velocity.magnitude;
-		p.Device.Frames(1);
-		float kept = token.rigidbody.velocity.magnitude / before;
-		p.Dispose();
-		return kept;
+		using (var p = At(1, 5))
+		{
+			var o = (GameObject)Object.Instantiate(Resources.Load(prefab));
+			o.GetComponent<OTObject>().position = new Vector2(0, -100);
+			p.ThrowTo(300, 0);
+			p.Do("wait 0.2");
+			float before = p.Token.rigidbody.velocity.magnitude;
+			p.Device.Frames(1);
+			return p.Token.rigidbody.velocity.magnitude / before;
+		}
 	}
 
 	[Fact]
 	public void ALiquidSlowsTheToken()
 	{
-		Actors token;
-		Assert.Equal((1 - 2f / 30) / 1.025f, SpeedKeptInOneFrame("Prefabs/liquid/liquid22", out token), 3);
+		Assert.Equal((1 - 2f / 30) / 1.025f, SpeedKeptInOneFrame("Prefabs/liquid/liquid22"), 3);
 	}
 
 	[Fact]
 	public void ARollingMatPushesTheTokenAlongIt()
 	{
-		Actors token;
-		Assert.True(SpeedKeptInOneFrame("Prefabs/obstacles/rollingmat2", out token) < (1 - 2f / 30) - 0.01f);
+		Assert.True(SpeedKeptInOneFrame("Prefabs/obstacles/rollingmat2") < (1 - 2f / 30) - 0.01f);
 	}
 }
