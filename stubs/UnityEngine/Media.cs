@@ -60,7 +60,7 @@ namespace UnityEngine
 	{
 		public static Camera mainCamera
 		{
-			get { return Host.sceneObjects.Where(g => !g.destroyed && g.activeInHierarchy).Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled); }
+			get { return Host.SceneObjects.Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled); }
 		}
 		public Vector3 ScreenToWorldPoint(Vector3 p)
 		{

@@ -37,7 +37,7 @@ namespace UnityEngine
 		public static void print(object message) { Debug.Log(message); }
 		public static T[] FindObjectsOfType<T>() where T : Component
 		{
-			return Host.sceneObjects.Where(g => !g.destroyed && g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).Where(c => !c.destroyed).ToArray();
+			return Host.SceneObjects.SelectMany(g => g.components.OfType<T>()).Where(c => !c.destroyed).ToArray();
 		}
 	}
 
@@ -102,11 +102,11 @@ namespace UnityEngine
 
 		public static GameObject Find(string name)
 		{
-			return Host.sceneObjects.FirstOrDefault(g => !g.destroyed && g.activeInHierarchy && g.name == name);
+			return Host.SceneObjects.FirstOrDefault(g => g.name == name);
 		}
 		public static GameObject FindWithTag(string tag)
 		{
-			return Host.sceneObjects.FirstOrDefault(g => !g.destroyed && g.activeInHierarchy && g.tag == tag);
+			return Host.SceneObjects.FirstOrDefault(g => g.tag == tag);
 		}
 	}
 
