@@ -31,6 +31,8 @@ public class ObstacleTests
 			Assert.True(p.Token.rigidbody.velocity.magnitude > 2000);
 			Assert.NotNull(GameObject.Find("ripple(Clone)"));
 			Assert.Equal(2, p.Game.pManager.Puzzles.shots);
+			p.Do("wait 2", "drag btnReset 500 77", "wait 1", "tap 480 600", "wait 1", "drag btnReset 500 77", "wait 1");
+			Assert.Single(Host.SceneObjects, g => g.name == "canonFond");
 		}
 	}
 
@@ -53,6 +55,8 @@ public class ObstacleTests
 		{
 			var mover = Obstacle<wallMover>(p);
 			p.Do("down Mover(Clone)", "move 900 70", "wait 1", "up 900 70", "wait 0.5");
+			Play.Near(new Vector2(100, -250), mover.otThis.position);
+			p.Do("tap 100 70", "wait 0.5");
 			Play.Near(new Vector2(100, -250), mover.otThis.position);
 		}
 	}

@@ -89,8 +89,13 @@ namespace UnityEngine
 			GUI.BeginFrame();
 			Broadcast("OnGUI");
 			if (FrameEnd != null) FrameEnd();
-			foreach (var o in destroyQueue.ToList()) if (!o.destroyed) DestroyNow(o);
-			destroyQueue.Clear();
+			// What an OnDestroy destroys in this pass is queued again and gone in the same frame.
+			while (destroyQueue.Count > 0)
+			{
+				var queued = destroyQueue.ToList();
+				destroyQueue.Clear();
+				foreach (var o in queued) if (!o.destroyed) DestroyNow(o);
+			}
 			if (pendingLevel != null) { object l = pendingLevel; pendingLevel = null; LoadLevel(l); }
 		}
 
@@ -271,7 +276,7 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int b) { return downEdge[b]; }
 		public static bool GetMouseButtonUp(int b) { return upEdge[b]; }
 		public static bool GetKeyDown(KeyCode k) { return framesKeys.Contains(k); }
-		public static int touchCount { get { return held[0] ? 1 : 0; } }
+		public static int touchCount { get { return held[0] || upEdge[0] ? 1 : 0; } }  // an ending touch still counts in its last frame
 	}
 
 	public class YieldInstruction { }
