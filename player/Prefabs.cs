@@ -22,6 +22,7 @@ static class Prefabs
 		{
 			var l = Make.Sprite("liquid", null, 0, 0, (n[0] - '0') * Tile, (n[1] - '0') * Tile, 5);
 			Make.Col(l.gameObject, "liquid", true);
+			l.gameObject.layer = 2;	// Ignore Raycast: a tap on the table goes through it
 			l.gameObject.AddComponent<liquid>();
 			Make.Prefab("Prefabs/liquid/liquid" + n, l.gameObject);
 		}
@@ -29,6 +30,7 @@ static class Prefabs
 		{
 			var r = Make.Script<rollingMat>(Make.Sprite<OTAnimatingSprite>("rollingmat", null, 0, 0, n * Tile, Tile, 5).gameObject);
 			Make.Col(r.gameObject, "rollingMat", true);
+			r.gameObject.layer = 2;
 			r.force = 400; r.forceStopY = 1.1f; r.maxForce = 1500;
 			Make.Prefab("Prefabs/obstacles/rollingmat" + n, r.gameObject);
 		}
@@ -55,6 +57,7 @@ static class Prefabs
 		}
 
 		var coaster = Make.Thing<coastersInv>("CoasterInv", null, 0, 0, 70, 70, -950);
+		Object.DestroyImmediate(coaster.newIcon.gameObject);	// createCoaster hands it a new coaster's icon
 		Make.Col(coaster.gameObject);
 		Make.Prefab("Prefabs/teamMode/CoasterInv", coaster.gameObject);
 		Make.Prefab("Prefabs/menuPub/equipIcon", Make.Sprite("equipIcon", null, 0, 0, 60, 60, -960).gameObject);

@@ -10,6 +10,7 @@ public class EditorTests
 		"key Space", "tap 250 627", "wait 0.1", "tap 50 602", "drag 480 20 55 490",
 		"key Space", "tap 350 627", "drag 480 20 565 490",
 		"key Space", "tap 650 502", "drag 480 20 480 320",
+		"key Space", "tap 450 627", "drag 480 20 300 150",
 		"key Space", "tap 50 627", "drag 480 20 480 575", "key D",
 		"key Space", "tap 200 102", "type 1", "tap 200 77", "type 5", "tap 100 52", "wait 0.2" };
 
@@ -21,18 +22,19 @@ public class EditorTests
 		{
 			p.Do(MakeALevel);
 			var saved = p.Read("xmlPuzzles.xml", p.Data).GetElementsByTagName("World1")[0].ChildNodes.Cast<XmlElement>().Single(e => e.GetAttribute("ID") == "5");
-			Assert.Equal(new[] { "Player", "End", "Step", "wall", "Stars" }, saved.ChildNodes.Cast<XmlElement>().Select(e => e.Name));
+			Assert.Equal(new[] { "Player", "End", "Step", "liquid", "wall", "Stars" }, saved.ChildNodes.Cast<XmlElement>().Select(e => e.Name));
 			var start = (XmlElement)saved.ChildNodes[0];
 			Assert.Equal(new[] { "True", "-425", "170", "22" }, new[] { start.GetAttribute("player"), start.GetAttribute("x"), start.GetAttribute("y"), start.InnerText });
-			Assert.Equal("315", ((XmlElement)saved.ChildNodes[3]).GetAttribute("rot"));
+			Assert.Equal("315", ((XmlElement)saved.ChildNodes[4]).GetAttribute("rot"));
 
 			p.Do("tap 300 52", "wait 0.2");
 			var editor = Object.FindObjectsOfType<levelEditor>()[0];
-			Assert.Equal(new[] { "z22(Clone)", "e22(Clone)", "mT(Clone)", "collectible(Clone)" }, editor.puzzleElement.Select(o => o.name));
-			Assert.Equal(315, editor.puzzleElement[2].GetComponent<OTSprite>().rotation);
+			Assert.Equal(new[] { "z22(Clone)", "e22(Clone)", "liquid11(Clone)", "mT(Clone)", "collectible(Clone)" }, editor.puzzleElement.Select(o => o.name));
+			Assert.Equal(315, editor.puzzleElement[3].GetComponent<OTSprite>().rotation);
+			Assert.Equal(1, editor.numStar);
 			Assert.Same(editor.puzzleElement[0], editor.startZone);
 			p.Do("rtap 480 320", "wait 0.2");
-			Assert.Equal(3, editor.numObj);
+			Assert.Equal(4, editor.numObj);
 			Assert.Null(GameObject.Find("collectible(Clone)"));
 			data = p.Data;
 
@@ -41,6 +43,7 @@ public class EditorTests
 				game.Menu().Level(1, 5);
 				Assert.Equal(new[] { "z22(Clone)", "e22(Clone)" }, game.Game.pManager.Puzzles.Zones.Select(z => z.name));
 				Assert.Equal("mT(Clone)", game.Game.pManager.Puzzles.wallsObject.Single().name);
+				Play.Near(new Vector2(-170, -170), game.Game.pManager.Puzzles.prefabDest.Single(o => o.name == "liquid11(Clone)").transform.position);
 				game.ThrowTo(255, 0);
 				game.Do("wait 2", "tap tPlayer(Clone)", "wait 1");
 				Assert.Equal(1, game.Game.pManager.Puzzles.collectedStars);

@@ -126,6 +126,7 @@ public class LevelTests
 			p.Do("drag btnMainmenu 460 77", "wait 4");
 			Assert.Equal(GameManager.States.mainMenu, p.Game.curState);
 			Assert.Equal("True", p.Setting("hasLanguette"));
+			Assert.Equal("1", p.Setting("numRetry"));
 		}
 	}
 }

@@ -116,15 +116,25 @@ public class MenuTests
 	[Fact]
 	public void TeamModeSelectsATappedCoasterAndASecondTapEquipsIt()
 	{
-		using (var p = new Play("scene1", true, q => q.Edit("xmlPlayers.xml", d => ((XmlElement)d.GetElementsByTagName("player")[1]).SetAttribute("Unlocked", "True"))))
+		using (var p = new Play("scene1", true, q => q.Edit("xmlPlayers.xml", d =>
 		{
+			var bowler = (XmlElement)d.GetElementsByTagName("player")[1];
+			bowler.SetAttribute("Unlocked", "True"); bowler.SetAttribute("New", "True");
+		})))
+		{
+			// The new coaster's mark goes with team mode, and for good once that coaster is tapped.
 			p.Menu().Do("tap PitonTeam(Clone)", "wait 3");
+			Assert.NotNull(GameObject.Find("newIcon(Clone)"));
+			p.Do("tap btnRetour(Clone)", "wait 3.5");
+			Assert.Null(GameObject.Find("newIcon(Clone)"));
+			p.Do("tap PitonTeam(Clone)", "wait 3");
 			Assert.Equal(GameManager.States.team, p.Game.curState);
 			var coasters = Object.FindObjectsOfType<coastersInv>().OrderBy(c => c.slot).ToArray();
 			Assert.Equal(7, coasters.Length);
 			Assert.True(coasters[2].locked);
 			p.Do("tap " + Play.At(coasters[1]), "wait 0.5");
 			Assert.Equal("The Bowler", p.Game.tManager.titleText.text);
+			Assert.Null(GameObject.Find("newIcon(Clone)"));
 			Assert.Equal("tGentleman", p.Setting("curPlayer"));
 			p.Do("tap " + Play.At(coasters[1]), "wait 0.5");
 			Assert.Equal("tBowler", p.Setting("curPlayer"));

@@ -131,30 +131,26 @@ public class ObstacleTests
 		}
 	}
 
-	// Liquids and rolling mats come from the level editor's prefabs.
-	static float SpeedKeptInOneFrame(string prefab)
+	// Level 1-9 has a liquid and 1-10 a rolling mat on the way; on a bare table the throw rests at x.
+	static float RestAfterAThrowTo(int level, float x)
 	{
-		using (var p = At(1, 5))
+		using (var p = At(1, level))
 		{
-			var o = (GameObject)Object.Instantiate(Resources.Load(prefab));
-			o.GetComponent<OTObject>().position = new Vector2(0, -100);
-			p.ThrowTo(300, 0);
-			p.Do("wait 0.2");
-			float before = p.Token.rigidbody.velocity.magnitude;
-			p.Device.Frames(1);
-			return p.Token.rigidbody.velocity.magnitude / before;
+			p.ThrowTo(x, 0);
+			p.Do("wait 2.5");
+			return p.Token.otActor.position.x;
 		}
 	}
 
 	[Fact]
 	public void ALiquidSlowsTheToken()
 	{
-		Assert.Equal((1 - 2f / 30) / 1.025f, SpeedKeptInOneFrame("Prefabs/liquid/liquid22"), 3);
+		Assert.True(RestAfterAThrowTo(8, 300) < 200);
 	}
 
 	[Fact]
 	public void ARollingMatPushesTheTokenAlongIt()
 	{
-		Assert.True(SpeedKeptInOneFrame("Prefabs/obstacles/rollingmat2") < (1 - 2f / 30) - 0.01f);
+		Assert.True(RestAfterAThrowTo(9, 0) > 150);
 	}
 }

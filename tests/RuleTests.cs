@@ -20,7 +20,7 @@ public class RuleTests
 	[Fact]
 	public void SavedStarsOnlyGrowTheBestShotNeedsThreeStarsAndATrophyIsGivenOnce()
 	{
-		using (var p = new Play("scene1", true, Play.Ready(1, 5)))
+		using (var p = new Play("scene1", true, Play.Ready(1, 3, 1, 5)))
 		{
 			p.Menu().Level(1, 5);
 			var saved = Finish(p, 1, 5, 2, 1);
@@ -35,6 +35,11 @@ public class RuleTests
 			Assert.Equal(1, p.Game.curTrophies);
 			Assert.Equal("1", p.Setting("trophies"));
 			Assert.Equal("3", p.Setting("stars"));
+
+			// A level's coaster is given with its trophy: three stars within its best shot (2 in level 1-4).
+			Assert.Equal("False", Finish(p, 1, 3, 2, 1).GetAttribute("gavePlayer"));
+			Assert.Equal("False", Finish(p, 1, 3, 3, 3).GetAttribute("gavePlayer"));
+			Assert.Equal("True", Finish(p, 1, 3, 3, 2).GetAttribute("gavePlayer"));
 		}
 	}
 

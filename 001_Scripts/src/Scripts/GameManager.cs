@@ -556,6 +556,7 @@ public class GameManager : MonoBehaviour {
 		elt.SetAttribute("numRebound",numRebound.ToString());
 		elt.SetAttribute("completedPuzzle",numCompleted.ToString());
 		elt.SetAttribute("numStrongThrow",numStrongThrow.ToString());
+		elt.SetAttribute("numRetry",numRetry.ToString());
 		xmlDoc.Save(filepath);
 	}
 	

@@ -418,7 +418,8 @@ public class puzzleManager : MonoBehaviour {
 					}
 					if(childpuzzle.Name=="mover" || childpuzzle.Name=="rotator" || childpuzzle.Name=="prefabDest"
 					     || childpuzzle.Name=="puncher" || childpuzzle.Name=="canon" || childpuzzle.Name=="cog" 
-					     || childpuzzle.Name=="toggle" ||childpuzzle.Name=="collision" || childpuzzle.Name=="btnGravite"){
+					     || childpuzzle.Name=="toggle" ||childpuzzle.Name=="collision" || childpuzzle.Name=="btnGravite"
+					     || childpuzzle.Name=="liquid" || childpuzzle.Name=="rollingmat"){
 						nbObstacles++;
 					}
 
@@ -586,11 +587,13 @@ public class puzzleManager : MonoBehaviour {
 						}
 						curWall++;
 					}
-					if(childpuzzle.Name=="toggle"){
+					if(childpuzzle.Name=="toggle" || childpuzzle.Name=="liquid" || childpuzzle.Name=="rollingmat"){
 						if(Puzzles.prefabDest[curObs]!=null){
 							Destroy(Puzzles.prefabDest[curObs].gameObject);
 						}
-						Puzzles.prefabDest[curObs]=(GameObject)Instantiate(Resources.Load("Prefabs/toggle/toggle1"+childpuzzle.Attributes["length"].Value), Vector3.zero, Quaternion.identity);
+						string obstaclePath = childpuzzle.Name=="toggle" ? "Prefabs/toggle/toggle1"+childpuzzle.Attributes["length"].Value
+							: childpuzzle.Name=="liquid" ? "Prefabs/liquid/liquid"+childpuzzle.InnerText : "Prefabs/obstacles/rollingmat"+childpuzzle.Attributes["length"].Value;
+						Puzzles.prefabDest[curObs]=(GameObject)Instantiate(Resources.Load(obstaclePath), Vector3.zero, Quaternion.identity);
 						Puzzles.prefabDest[curObs].GetComponent<OTSprite>().position = new Vector2(
 							float.Parse(childpuzzle.Attributes["x"].Value),
 							float.Parse(childpuzzle.Attributes["y"].Value));	
@@ -831,7 +834,7 @@ public class puzzleManager : MonoBehaviour {
 		}
 		unlockedP=string.Empty;
 		if((elem as XmlElement).Attributes["player"]!=null){
-			if(bool.Parse((elem as XmlElement).Attributes["gavePlayer"].Value)==false){
+			if(bool.Parse((elem as XmlElement).Attributes["gavePlayer"].Value)==false && Puzzles.collectedStars==3 && Puzzles.shots<=bestShot){
 				unlockedP=(elem as XmlElement).Attributes["player"].Value;
 				elem.SetAttribute("gavePlayer",true.ToString());
 			}

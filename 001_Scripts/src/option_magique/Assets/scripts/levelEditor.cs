@@ -226,6 +226,7 @@ public class levelEditor : MonoBehaviour {
 		foreach (GameObject currentObj in puzzleElement) {
 			removeObject(currentObj.GetComponent<editorObject>().slot);
 		}
+		numStar = 0;
 	}
 	
 	public void save () {

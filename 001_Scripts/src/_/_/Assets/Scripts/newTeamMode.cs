@@ -120,7 +120,7 @@ public class newTeamMode : MonoBehaviour {
 		started = false;
 		
 		foreach(coastersInv coaster in Coasters) {
-			Destroy(coaster.newIcon);
+			if(coaster.newIcon != null) Destroy(coaster.newIcon.gameObject);
 			Destroy(coaster.otThis.gameObject);
 		}
 		
@@ -445,7 +445,7 @@ public class newTeamMode : MonoBehaviour {
 									}
 									
 									if (Coasters[selectedSlot].newIcon != null) {
-										Destroy(Coasters[selectedSlot].newIcon);
+										Destroy(Coasters[selectedSlot].newIcon.gameObject);
 										unNew(selectedSlot);
 									}
 								}
