@@ -74,7 +74,8 @@ static class Prefabs
 		Make.Col(z.gameObject, "Zones", true).center = new Vector3(0.5f, -0.5f, 0);
 		var on = z.gameObject.AddComponent<effectWhenActivated>();
 		on.forcePos = false; on.punchScale = 20;
-		Make.Script<zone>(z.gameObject);
+		var script = Make.Script<zone>(z.gameObject);
+		if (path.EndsWith("/z" + n)) script.startName = "zone";	// an end zone takes its frame's name itself
 		Make.Prefab(path, z.gameObject);
 	}
 

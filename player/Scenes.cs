@@ -92,8 +92,12 @@ public static class Scenes
 		puzzle.vilgySize = new Vector2(200, 200);
 
 		// The level choice and option panel, with the options' pitons on it.
-		var ls = Effects(Make.Sprite("levelSelect", null, 1500, 0, 1285, 1558, -500), new Vector3(480, 0, -500), new Vector2(1500, 0), false);
+		// Hidden, it waits to the right of the farthest the pubs go, so that it covers none of them.
+		var ls = Effects(Make.Sprite("levelSelect", null, 4400, 0, 1285, 1558, -500), new Vector3(480, 0, -500), new Vector2(4400, 0), false);
 		gm.levelSelect = ls.gameObject;
+		Make.Col(ls.gameObject, "Respawn");
+		// Behind every piece of the village: a tap on it closes an open panel.
+		Make.Col(Make.Obj("villageBack", null, 0, 0, 100, 4000, 3000));
 		var reset = Piton("pitonReset", "PitonResetGame", ls.transform, -200, -150);
 		reset.GetComponent<OTSprite>().frameIndex = 24;
 		var musicBtn = Piton("btnMusic", "PitonMusic", ls.transform, -200, 150);
@@ -215,9 +219,13 @@ public static class Scenes
 		var v = new GameObject[24];
 		string[] pubs = { "villageMainMaison1", "villageMainMaison2", "villageMainMaison3", "villageMainMaison4", "villageUsineMaison", "villageManoirMaison" };
 		int[] slot = { 0, 1, 2, 3, 5, 6 };
+		// The pubs move with the village (its offset's y is 300); at its world's level choice (GameManager's
+		// goalOffsetMenu x) a pub stands at x -380, left of the panel.
+		float[] levelChoiceOffset = { 1598, 1160, 660, 300, -523, -1350 };
 		for (int w = 0; w < 6; w++)
 		{
-			var pub = Make.Thing<maisonScript>(pubs[w], null, -375 + 150 * w, w < 4 ? -150 : 50, 130, 130, -10);
+			var pub = Make.Thing<maisonScript>(pubs[w], null, -380 - levelChoiceOffset[w], w < 4 ? -450 : -250, 130, 130, -10);
+			Make.Script<dependOffsetManager>(pub.gameObject);
 			Make.Col(pub.gameObject, "PitonPuzzle");
 			pub.World = w + 1;
 			pub.background.transform.localPosition = new Vector3(0, 0, 5);

@@ -32,6 +32,7 @@ public class LevelTests
 			p.Do("down tPlayer(Clone)", "move 400 600", "wait 1", "up 400 600", "wait 0.5");
 			Play.Near(new Vector2(-175, 140), p.Token.otActor.position);
 			Assert.Same(p.Game.pManager.Puzzles.Zones[0], p.Token.curZone);
+			Assert.Equal("zone_p", p.Token.curZone.otThis.frameName);
 
 			p.Do("down 480 570", "move 400 570", "move 300 570", "key K", "up 300 570", "wait 0.5");
 			Assert.False(p.Token.isMouseDownHandle);
@@ -43,6 +44,8 @@ public class LevelTests
 			Assert.False(p.Token.stopped);
 			Assert.Equal(1, p.Game.pManager.Puzzles.shots);
 			Assert.Equal(1, p.Game.numThrow);
+			p.Do("wait 0.5");
+			Assert.Equal("zone", p.Game.pManager.Puzzles.Zones[0].otThis.frameName);
 		}
 	}
 

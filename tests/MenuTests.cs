@@ -26,10 +26,25 @@ public class MenuTests
 			Assert.False(p.Game.activeStateObjects[15].renderer.enabled);
 
 			var piece = GameObject.Find("parallax20(Clone)").transform;
-			float offset = p.Game.goalOffsetMenu.x, x = piece.position.x;
+			float offset = p.Game.goalOffsetMenu.x, x = piece.position.x, pubX = pubs[0].transform.position.x;
 			p.Do("drag 700 400 300 400", "wait 1");
 			Assert.Equal(offset - 400 * 1.8f, p.Game.goalOffsetMenu.x, 0);
 			Assert.True(piece.position.x < x - 100);
+			Assert.Equal(pubX - 400 * 1.8f, pubs[0].transform.position.x, 0);
+
+			// A pub's level choice brings the pub beside the panel; a tap on the panel leaves it open, one on the village closes it.
+			p.Do("tap villageMainMaison2(Clone)", "wait 1.5");
+			var pub = pubs[1].collider.bounds;
+			Assert.InRange(pub.min.x, -480, p.Game.levelSelect.collider.bounds.min.x - pub.size.x);
+			var panel = p.Game.levelSelect.transform;
+			p.Do("tap 756 422", "wait 1");
+			Assert.Equal(480, panel.position.x, 0);
+			p.Do("tap 100 450", "wait 1");
+			Assert.True(panel.position.x > 4000);
+			p.Do("tap PitonOption(Clone)", "wait 1.5");
+			Assert.Equal(480, panel.position.x, 0);
+			p.Do("tap 100 450", "wait 1");
+			Assert.True(panel.position.x > 4000);
 		}
 	}
 
