@@ -20,7 +20,7 @@ public class RuleTests
 	[Fact]
 	public void SavedStarsOnlyGrowTheBestShotNeedsThreeStarsAndATrophyIsGivenOnce()
 	{
-		using (var p = new Play("scene1", true, Play.Ready(1, 3, 1, 5)))
+		using (var p = new Play("scene1", true, Play.Ready(1, 5)))
 		{
 			p.Menu().Level(1, 5);
 			var saved = Finish(p, 1, 5, 2, 1);
