@@ -52,7 +52,7 @@ static class Prefabs
 			var on = cut.gameObject.AddComponent<effectWhenActivated>();
 			on.position = new Vector3(0, 0, -990); on.punchScale = 20;
 			var off = cut.gameObject.AddComponent<effectWhenHidden>();
-			off.moveTo = new Vector2(0, -1500); off.time = 0.5f;
+			off.move = true; off.moveTo = new Vector2(0, -1500); off.time = 0.5f;
 			Make.Prefab("Prefabs/Cutscenes/cIntro" + i, cut.gameObject);
 		}
 
@@ -209,7 +209,7 @@ static class Prefabs
 		e.activationEffect.onStart = false; e.activationEffect.controlVisible = false;
 		e.activationEffect.position = new Vector3(0, 0, -900);
 		e.hidingEffect = e.gameObject.AddComponent<effectWhenHidden>();
-		e.hidingEffect.killAfter = false; e.hidingEffect.moveTo = new Vector2(0, -2000); e.hidingEffect.time = 0.5f;
+		e.hidingEffect.killAfter = false; e.hidingEffect.move = true; e.hidingEffect.moveTo = new Vector2(0, -2000); e.hidingEffect.time = 0.5f;
 		return e.gameObject;
 	}
 

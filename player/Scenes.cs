@@ -41,7 +41,7 @@ public static class Scenes
 		var on = sprite.gameObject.AddComponent<effectWhenActivated>();
 		on.onStart = false; on.controlVisible = false; on.position = shown;
 		var off = sprite.gameObject.AddComponent<effectWhenHidden>();
-		off.killAfter = false; off.hideAfter = hideAfter; off.moveTo = hidden; off.time = 0.5f;
+		off.killAfter = false; off.hideAfter = hideAfter; off.move = true; off.moveTo = hidden; off.time = 0.5f;
 		return sprite;
 	}
 

@@ -53,6 +53,33 @@ public class EditorTests
 	}
 
 	[Fact]
+	public void TheEditorDeletesWhatIsRightClickedAndKeepsAPunchersPlaceThroughSaveAndLoad()
+	{
+		using (var p = new Play("editor"))
+		{
+			var editor = Object.FindObjectsOfType<levelEditor>()[0];
+			// A star, a zone that is not made the start, a puncher turned a quarter and a laser door, whose button stays at the centre.
+			p.Do("key Space", "tap 650 502", "drag 480 20 900 620",
+				"key Space", "tap 250 627", "drag 480 20 100 600",
+				"key Space", "tap 650 527", "drag 480 20 200 150", "key A", "key A",
+				"key Space", "tap 650 577", "drag 480 20 800 500", "rtap 480 320", "wait 0.1");
+			Assert.Empty(GameObject.Find("laserDoor(Clone)").GetComponent<laserDoor>().btns);
+			Assert.Equal(new[] { "collectible(Clone)", "z22(Clone)", "puncher(Clone)", "laserDoor(Clone)" }, editor.puzzleElement.Select(o => o.name));
+
+			// A canon is picked under its outer trigger; a laser door goes with its button.
+			p.Do("key Space", "tap 650 602", "drag 480 20 650 250", "rtap 650 235",
+				"key Space", "tap 650 577", "drag 480 20 800 150", "rtap 820 150", "wait 0.1");
+			Assert.Equal(4, editor.numObj);
+			Assert.Empty(Object.FindObjectsOfType<btnLaser>());
+
+			p.Do("key Space", "tap 200 102", "type 1", "tap 200 77", "type 5", "tap 100 52", "tap 300 52", "wait 0.2");
+			var saved = p.Read("xmlPuzzles.xml", p.Data).GetElementsByTagName("World1")[0].ChildNodes.Cast<XmlElement>().Single(e => e.GetAttribute("ID") == "5");
+			Assert.Equal("False", ((XmlElement)saved.GetElementsByTagName("Player")[0]).GetAttribute("player"));
+			Play.Near(new Vector2(-297.5f, -170), GameObject.Find("puncher(Clone)").GetComponent<OTSprite>().position);
+		}
+	}
+
+	[Fact]
 	public void TheEditorsObjectsTurnByKeysAndTheMiddleButton()
 	{
 		using (var p = new Play("editor"))

@@ -52,7 +52,12 @@ public class LevelTests
 	[Fact]
 	public void NoGoalBeforeAStarThenACatchInTheEndZoneFinishesAndSavesTheLevel()
 	{
-		using (var p = new Play("scene1", true, Play.Ready(1, 3)))
+		// The middle star moves up and down.
+		using (var p = new Play("scene1", true, Play.Ready(1, 3) + (q => q.Edit("xmlPuzzles.xml", d =>
+		{
+			var star = (XmlElement)q.Puzzle(1, 3, d).GetElementsByTagName("Stars")[1];
+			star.SetAttribute("moveX", "0"); star.SetAttribute("moveY", "20");
+		}))))
 		{
 			p.Menu().Level(1, 3);
 			p.Do("drag tPlayer(Clone) 170 600", "wait 0.5");
@@ -63,9 +68,11 @@ public class LevelTests
 			Assert.False(p.Token.stopped);
 
 			p.Do("drag btnReset 500 77", "wait 1", "tap 480 600", "wait 1");
+			var moving = p.Game.pManager.Puzzles.stars[1];
 			p.ThrowTo(300, 0);
 			p.Do("wait 2");
 			Assert.Equal(3, p.Game.pManager.Puzzles.collectedStars);
+			Play.Near(p.Game.moneyLootPosition.position, moving.otThis.position);
 			p.Do("tap e22(Clone)", "wait 1");
 			Assert.True(p.Game.pManager.Puzzles.ended);
 			p.Do("wait 6");
@@ -115,9 +122,12 @@ public class LevelTests
 		using (var p = new Play("scene1", true, Play.Ready(1, 5)))
 		{
 			p.Menu().Level(1, 5);
+			// The reset comes once the token has gone too slowly for two seconds, not two seconds after it left its zone.
 			p.ThrowTo(-100, 300);
 			p.Do("wait 1.5");
 			Assert.False(p.Token.inZone);
+			p.Do("wait 1.5");
+			Play.Near(new Vector2(-100, 300), p.Token.otActor.position, 10);
 			p.Do("wait 1.5");
 			Play.Near(new Vector2(-310, 0), p.Token.otActor.position);
 			Assert.True(p.Token.stopped);

@@ -132,25 +132,28 @@ public class ObstacleTests
 	}
 
 	// Level 1-9 has a liquid and 1-10 a rolling mat on the way; on a bare table the throw rests at x.
-	static float RestAfterAThrowTo(int level, float x)
+	static float RestAfterAThrowTo(Play p, float x)
 	{
-		using (var p = At(1, level))
-		{
-			p.ThrowTo(x, 0);
-			p.Do("wait 2.5");
-			return p.Token.otActor.position.x;
-		}
+		p.ThrowTo(x, 0);
+		p.Do("wait 2.5");
+		return p.Token.otActor.position.x;
 	}
 
+	// The token rests where the liquid and the end zone meet, and is caught there.
 	[Fact]
-	public void ALiquidSlowsTheToken()
+	public void ALiquidSlowsTheTokenAndLetsGoOfItWhenItIsCaught()
 	{
-		Assert.True(RestAfterAThrowTo(8, 300) < 200);
+		using (var p = At(1, 8))
+		{
+			Assert.True(RestAfterAThrowTo(p, 300) < 200);
+			p.Do("tap e22(Clone)", "wait 4");
+			Assert.True(p.Game.pManager.finishScreen);
+		}
 	}
 
 	[Fact]
 	public void ARollingMatPushesTheTokenAlongIt()
 	{
-		Assert.True(RestAfterAThrowTo(9, 0) > 150);
+		using (var p = At(1, 9)) Assert.True(RestAfterAThrowTo(p, 0) > 150);
 	}
 }

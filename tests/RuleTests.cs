@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Reflection;
 using System.Xml;
@@ -40,13 +41,24 @@ public class RuleTests
 			Assert.Equal("False", Finish(p, 1, 3, 2, 1).GetAttribute("gavePlayer"));
 			Assert.Equal("False", Finish(p, 1, 3, 3, 3).GetAttribute("gavePlayer"));
 			Assert.Equal("True", Finish(p, 1, 3, 3, 2).GetAttribute("gavePlayer"));
+
+			// The finish screen announces a new trophy only for the level that gave it.
+			Finish(p, 1, 4, 2, 1);
+			Assert.False((bool)typeof(puzzleManager).GetField("newTrophy", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(p.Game.pManager));
 		}
 	}
 
 	[Fact]
 	public void AWorldsLastLevelOpensTheNextWorldAndItsCutscenePlaysBackInTheVillage()
 	{
-		using (var p = new Play("scene1", true, Play.Ready(1, 11)))
+		// A bonus world 99 of one level, which no world follows.
+		Action<Play> bonus = q => q.Edit("xmlPuzzles.xml", d =>
+		{
+			var world = d.CreateElement("World99");
+			world.AppendChild(q.Puzzle(1, 0, d).CloneNode(true));
+			d.DocumentElement.AppendChild(world);
+		});
+		using (var p = new Play("scene1", true, Play.Ready(1, 11) + bonus))
 		{
 			p.Menu().Level(1, 11);
 			Assert.False(p.Game.cManager.hasPlayed(2));
@@ -64,6 +76,8 @@ public class RuleTests
 			p.Do("wait 1.6", "tap 480 320", "wait 1");
 			Assert.False(p.Game.cManager.playing);
 			Assert.True(p.Game.cManager.hasPlayed(2));
+
+			Assert.Equal("True", Finish(p, 99, 0, 3, 1).GetAttribute("completed"));
 		}
 	}
 

@@ -29,6 +29,19 @@ public class ServiceTests
 	}
 
 	[Fact]
+	public void AnAchievementTheServiceRefusesIsNotMarkedDone()
+	{
+		using (var p = new Play("scene1", true, Play.Ready(1, 1)))
+		{
+			p.Menu().Level(1, 1);
+			Social.acceptsReports = false;
+			p.ThrowTo(300, 0);
+			Assert.Contains(new System.Collections.Generic.KeyValuePair<string, double>("throw1", 100), Social.reports);
+			Assert.Equal("False", Done(p, "throw1"));
+		}
+	}
+
+	[Fact]
 	public void TheAdServiceFailureIsLoggedAndTheAdMobBridgeIsMade()
 	{
 		using (var p = new Play("scene1", true))

@@ -33,7 +33,7 @@ namespace UnityEngine
 			sceneObjects.Clear(); behaviours.Clear(); destroyQueue.Clear(); resources.Clear(); scenes.Clear(); sceneNames.Clear();
 			pendingLevel = null; log.Clear(); errors.Clear(); reported.Clear();
 			Time.time = 0; Time.deltaTime = 0; Time.timeScale = 1;
-			Input.Reset(); Physics.Reset(); Social.reports.Clear(); Social.achievementsUIShown = 0; AndroidJavaObject.created.Clear(); Application.openedURLs.Clear();
+			Input.Reset(); Physics.Reset(); Social.reports.Clear(); Social.achievementsUIShown = 0; Social.acceptsReports = true; AndroidJavaObject.created.Clear(); Application.openedURLs.Clear();
 			if (SceneUnloaded != null) SceneUnloaded();
 		}
 
@@ -204,7 +204,11 @@ namespace UnityEngine
 				return;
 			}
 			var b = o as MonoBehaviour;
-			if (b != null && b.awoken && !b.destroyed && b.gameObject.activeInHierarchy) Call(b, "OnDestroy");
+			if (b != null && b.awoken && !b.destroyed && b.gameObject.activeInHierarchy)
+			{
+				if (b.enabled) Call(b, "OnDisable");
+				Call(b, "OnDestroy");
+			}
 			o.destroyed = true;
 			if (b != null) { behaviours.Remove(b); b.coroutines.Clear(); }
 			var comp = o as Component;

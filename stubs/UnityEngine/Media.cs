@@ -125,16 +125,17 @@ namespace UnityEngine
 		}
 	}
 
-	// A sign-in and achievement service, plain: it records what it is asked and answers yes.
+	// A sign-in and achievement service, plain: it records what it is asked and answers yes, unless a test has it refuse.
 	public static class Social
 	{
 		public static readonly List<KeyValuePair<string, double>> reports = new List<KeyValuePair<string, double>>();
 		public static int achievementsUIShown;
+		public static bool acceptsReports = true;
 		public static void ReportProgress(string id, double progress, Action<bool> callback)
 		{
 			reports.Add(new KeyValuePair<string, double>(id, progress));
 			Debug.Log("Social.ReportProgress " + id + " " + progress);
-			if (callback != null) callback(true);
+			if (callback != null) callback(acceptsReports);
 		}
 		public static void ShowAchievementsUI() { achievementsUIShown++; Debug.Log("Social.ShowAchievementsUI"); }
 	}

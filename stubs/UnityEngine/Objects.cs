@@ -237,7 +237,7 @@ namespace UnityEngine
 		}
 	}
 
-	// Instantiate: copies a whole hierarchy, every component and field; references inside point at the copies.
+	// Instantiate: copies a whole hierarchy, every component and field (arrays and lists as copies of their own); references inside point at the copies.
 	static class Cloner
 	{
 		public static Object Clone(Object original, Action<Transform> place)
@@ -298,6 +298,13 @@ namespace UnityEngine
 			{
 				var n = (Array)a.Clone();
 				for (int i = 0; i < n.Length; i++) n.SetValue(Remap(n.GetValue(i), map), i);
+				return n;
+			}
+			var l = v as IList;
+			if (l != null && a == null)
+			{
+				var n = (IList)Activator.CreateInstance(v.GetType());
+				foreach (var x in l) n.Add(Remap(x, map));
 				return n;
 			}
 			return v;

@@ -48,7 +48,7 @@ public class zone : MonoBehaviour {
 	}
 	
 	void OnTriggerExit(Collider c) {
-		if(c.gameObject.tag == "Actor") {
+		if(c.gameObject.tag == "Actor" && (player == null || player.gameObject == c.gameObject)) {
 			if(end) {
 				if(prevNumStar == 0) {
 					otThis.frameName = startName + "_LOCKED";

@@ -192,6 +192,9 @@ public class GameManager : MonoBehaviour {
 	void OnEnable(){
 		AdBuddizManager.didFailToShowAd += new AdBuddizManager.DidFailToShowAd(DidFailToShowAd);
 	}
+	void OnDisable(){
+		AdBuddizManager.didFailToShowAd -= new AdBuddizManager.DidFailToShowAd(DidFailToShowAd);
+	}
 	void DidFailToShowAd(string AdBuddizError)
 	{
 		Debug.Log(AdBuddizError);
@@ -262,10 +265,13 @@ public class GameManager : MonoBehaviour {
 	public void checkAchievementWorld(int _world){
 		XmlNodeList playerList = xmlDoc.GetElementsByTagName("Player");
 		if(playerList.Item(0).Attributes["world" +_world.ToString()].Value == "False"){
-			Social.ReportProgress("world"+_world.ToString(), 100.0f, aManager.callbackProgress);
-			XmlElement elt = (XmlElement)playerList.Item(0);
-			elt.SetAttribute("world"+_world.ToString(),"True");
-			xmlDoc.Save(filepath);
+			Social.ReportProgress("world"+_world.ToString(), 100.0f, result => {
+				if(result){
+					XmlElement elt = (XmlElement)playerList.Item(0);
+					elt.SetAttribute("world"+_world.ToString(),"True");
+					xmlDoc.Save(filepath);
+				}
+			});
 		}
 	}
 	IEnumerator changeMusic(string _songFile){
@@ -870,6 +876,7 @@ public class GameManager : MonoBehaviour {
 		ripple.GetComponent<rippleEffect>().startRipple(_pos,_startRad,_endRad,_time,_startedAlpha);
 	}
 	IEnumerator showFacebook() {
+		leftApp = false;
 		Application.OpenURL("fb://profile/000000000000000");
 		yield return new WaitForSeconds(1f);
 		if(leftApp){
@@ -885,6 +892,7 @@ public class GameManager : MonoBehaviour {
 		hasFacebook = false;
 	}
 	IEnumerator showTwitter() {
+		leftApp = false;
 		Application.OpenURL("twitter://user?screen_name=examplestudio");
 		yield return new WaitForSeconds(1f);
 		if(leftApp){

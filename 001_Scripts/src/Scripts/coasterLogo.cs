@@ -38,7 +38,7 @@ public class coasterLogo : MonoBehaviour {
 				curCount++;
 			}
 		}
-		return strToReturn[Mathf.RoundToInt(Random.Range(0, unlocked))];
+		return unlocked > 0 ? strToReturn[Mathf.RoundToInt(Random.Range(0, unlocked))] : string.Empty;
 	}
 	
 	void Update () {

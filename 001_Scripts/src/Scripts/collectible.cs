@@ -79,6 +79,7 @@ public class collectible : MonoBehaviour {
 			iTween.MoveTo(this.gameObject, iTween.Hash("time", 0.4f, "position", gManager.moneyLootPosition.position, "easetype", iTween.EaseType.easeInExpo,
 													   "oncomplete", "loot"));
 			done = true;
+			collected = true;
 		}					  
 	}	
 

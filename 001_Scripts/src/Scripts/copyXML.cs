@@ -36,7 +36,7 @@ public class copyXML : MonoBehaviour {
         }
 
 		if (!File.Exists(Application.persistentDataPath + "/xmlPlayers.xml") || forceOverwrite) {
-			fileWriter = File.CreateText( Application.persistentDataPath + "/xmlPlayers");
+			fileWriter = File.CreateText( Application.persistentDataPath + "/xmlPlayers.xml");
 			fileWriter.Close();
             temp = new WWW("jar:file://" + Application.dataPath + "!/assets/xmlPlayers.xml");
             yield return temp;
@@ -45,7 +45,7 @@ public class copyXML : MonoBehaviour {
         }
 
 		if (!File.Exists(Application.persistentDataPath + "/xmlGameManager.xml") || forceOverwrite) {
-			fileWriter = File.CreateText( Application.persistentDataPath + "/xmlGameManager");
+			fileWriter = File.CreateText( Application.persistentDataPath + "/xmlGameManager.xml");
 			fileWriter.Close();
             temp = new WWW("jar:file://" + Application.dataPath + "!/assets/xmlGameManager.xml");
             yield return temp;
@@ -54,7 +54,7 @@ public class copyXML : MonoBehaviour {
         }
 		
 		if (!File.Exists(Application.persistentDataPath + "/xmlCutscenes.xml") || forceOverwrite) {
-			fileWriter = File.CreateText( Application.persistentDataPath + "/xmlCutscenes");
+			fileWriter = File.CreateText( Application.persistentDataPath + "/xmlCutscenes.xml");
 			fileWriter.Close();
             temp = new WWW("jar:file://" + Application.dataPath + "!/assets/xmlCutscenes.xml");
             yield return temp;
@@ -101,7 +101,7 @@ public class copyXML : MonoBehaviour {
         }
 
 		if (!File.Exists(Application.persistentDataPath + "/xmlPlayers.xml") || forceOverwrite) {
-			fileWriter = File.CreateText( Application.persistentDataPath + "/xmlPlayers");
+			fileWriter = File.CreateText( Application.persistentDataPath + "/xmlPlayers.xml");
 			fileWriter.Close();
             temp = new WWW("jar:file://" + Application.dataPath + "!/assets/xmlPlayers.xml");
             yield return temp;
@@ -110,7 +110,7 @@ public class copyXML : MonoBehaviour {
         }
 
 		if (!File.Exists(Application.persistentDataPath + "/xmlGameManager.xml") || forceOverwrite) {
-			fileWriter = File.CreateText( Application.persistentDataPath + "/xmlGameManager");
+			fileWriter = File.CreateText( Application.persistentDataPath + "/xmlGameManager.xml");
 			fileWriter.Close();
             temp = new WWW("jar:file://" + Application.dataPath + "!/assets/xmlGameManager.xml");
             yield return temp;
@@ -119,7 +119,7 @@ public class copyXML : MonoBehaviour {
         }
 		
 		if (!File.Exists(Application.persistentDataPath + "/xmlCutscenes.xml") || forceOverwrite) {
-			fileWriter = File.CreateText( Application.persistentDataPath + "/xmlCutscenes");
+			fileWriter = File.CreateText( Application.persistentDataPath + "/xmlCutscenes.xml");
 			fileWriter.Close();
             temp = new WWW("jar:file://" + Application.dataPath + "!/assets/xmlCutscenes.xml");
             yield return temp;

@@ -67,7 +67,7 @@ public class splashScreenLoading : MonoBehaviour {
 
 
 	void Update () {
-		timeBefore -= Time.deltaTime;
+		if (timeBefore > 0 || xmlManager.isDone) timeBefore -= Time.deltaTime;
 
 		if (timeBefore <= 0 && xmlManager.isDone)
 		{

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class textLine {
+public class textLine : MonoBehaviour {
 
 	public string Text;
 	public float delay;

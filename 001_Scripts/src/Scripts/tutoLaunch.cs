@@ -12,10 +12,12 @@ public class tutoLaunch : MonoBehaviour {
 	public AudioSource completSound;
 	
 	private float beforeLaunch = 0.5f;
+	private Vector2 fullSize;
 	
 	// Use this for initialization
 	void Start () {
 		gManager = GameObject.Find("OT").GetComponent<GameManager>();
+		fullSize = otThis.size;
 		if(gManager.hasLaunchedOnce) {
 			Destroy(gameObject);
 		}
@@ -59,7 +61,7 @@ public class tutoLaunch : MonoBehaviour {
 						otThis.visible = true;
 						
 						new OTTween(otThis, 0.8f, OTEasing.ElasticOut)
-							.Tween("size", Vector2.zero, otThis.size);
+							.Tween("size", Vector2.zero, fullSize);
 					}
 					
 				} else beforeLaunch = 0.5f;

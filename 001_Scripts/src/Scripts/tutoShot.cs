@@ -11,10 +11,12 @@ public class tutoShot : MonoBehaviour {
 	
 	public Vector2 offset;
 	public AudioSource completSound;
+	private Vector2 fullSize;
 	
 	// Use this for initialization
 	void Start () {
 		gManager = GameObject.Find("OT").GetComponent<GameManager>();
+		fullSize = otThis.size;
 		if(gManager.hasThrownOnce) {
 			Destroy(gameObject);
 		}
@@ -51,7 +53,7 @@ public class tutoShot : MonoBehaviour {
 				otThis.visible = true;
 				
 				new OTTween(otThis, 0.8f, OTEasing.ElasticOut)
-					.Tween("size", Vector2.zero, otThis.size);
+					.Tween("size", Vector2.zero, fullSize);
 			}
 			
 			otThis.position = gManager.Player.otActor.position+offset;

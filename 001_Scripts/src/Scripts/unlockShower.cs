@@ -197,7 +197,6 @@ public class unlockShower : MonoBehaviour {
 					
 					//the notification gone entirely out of the screen, we are pushing the next coaster in the notif
 					popNewCoaster();
-					shown = false;
 				}
 			}
 			

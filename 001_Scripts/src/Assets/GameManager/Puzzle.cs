@@ -113,6 +113,9 @@ public class Puzzle : MonoBehaviour {
 		curStep = -1;
 		collectedStars=0;
 		ended = false;
+		hiding = false;
+		formattedHint = string.Empty;
+		hideVilgy();
 	}
 
 	void OnGUI () {

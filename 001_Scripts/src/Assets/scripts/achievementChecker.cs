@@ -13,9 +13,6 @@ public class achivementsManager : MonoBehaviour {
 		xmlDoc.Load(filepath);
 	}
 	
-	public void callbackProgress(bool result){
-	}
-	
 	public void changeStars(){
 		checkCount("stars",gManager.curStars);
 	}
@@ -59,10 +56,11 @@ public class achivementsManager : MonoBehaviour {
 	}
 	
 	void report(XmlElement ach,float percent){
-		Social.ReportProgress(ach.Attributes["ID"].Value,percent,callbackProgress);
-		if(percent >= 100f){
-			ach.SetAttribute("done","True");
-			xmlDoc.Save(filepath);
-		}
+		Social.ReportProgress(ach.Attributes["ID"].Value,percent,result => {
+			if(result && percent >= 100f){
+				ach.SetAttribute("done","True");
+				xmlDoc.Save(filepath);
+			}
+		});
 	}
 }

@@ -824,6 +824,7 @@ public class puzzleManager : MonoBehaviour {
 		if(Puzzles.collectedStars>prevStars){
 			gameManager.addStar(Puzzles.collectedStars-prevStars);
 		}
+		newTrophy=false;
 		if(bool.Parse((elem as XmlElement).Attributes["gaveTrophy"].Value)==true){
 			newTrophy=false;
 		}
@@ -842,7 +843,7 @@ public class puzzleManager : MonoBehaviour {
 			if(puzzleList.Item(curPuzzle+1)!=null){
 				elem = (XmlElement)puzzleList.Item(curPuzzle+1);
 				elem.SetAttribute("unlocked","True");
-			}else if(curWorld!=6){
+			}else if(curWorld!=6 && xmlDoc.GetElementsByTagName("World"+(curWorld+1).ToString()).Count>0){
 				worldList = xmlDoc.GetElementsByTagName("World"+(curWorld+1).ToString());
 				puzzleList = worldList.Item(0).ChildNodes;
 				elem = (XmlElement)puzzleList.Item(0);

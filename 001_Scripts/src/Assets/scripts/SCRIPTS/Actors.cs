@@ -121,7 +121,7 @@ public class Actors : MonoBehaviour
 		#if UNITY_EDITOR
   		filepath = Application.dataPath + "/StreamingAssets/xmlPlayers.xml";
 		#elif UNITY_ANDROID
-  		filepath =  "jar:file://" + Application.dataPath + "!/assets/xmlPlayers.xml";
+  		filepath = Application.persistentDataPath + "/xmlPlayers.xml";
 		#elif UNITY_IPHONE
   		filepath = Application.persistentDataPath + "/xmlPlayers.xml";
 		#else
@@ -186,7 +186,7 @@ public class Actors : MonoBehaviour
 				manager.aManager.changeRebound();
 			}
 			//Si la balle va vite
-			if ((rigidbody.velocity.x + rigidbody.velocity.y) < -300 || (rigidbody.velocity.x + rigidbody.velocity.y) >300)
+			if ((Mathf.Abs(rigidbody.velocity.x) + Mathf.Abs(rigidbody.velocity.y)) >300)
 			{
 				manager.camEffect.shakeSlap(0.5f,1.4f);
 			}
@@ -395,7 +395,7 @@ public class Actors : MonoBehaviour
 		float forceCur = 0;	
 		if (curGrav == Vector2.zero)
 		{
-			
+			forceCur = Mathf.Abs(rigidbody.velocity.x) + Mathf.Abs(rigidbody.velocity.y);
 			if (forceCur < 25 && !inZone && !inCanon && !stopped)
 			{
 				curTimeStop += Time.deltaTime;

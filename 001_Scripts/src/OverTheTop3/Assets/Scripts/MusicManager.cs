@@ -14,8 +14,10 @@ public class musicManager : MonoBehaviour
 	
 	public void playSong(AudioSource _next)
 	{
+		if(_next == playing) return;
 		if(playing != null)
 		{
+			if(switching) nextPlay.Stop();
 			switching = true;
 			nextPlay = _next;
 			nextPlay.volume = 0;

@@ -188,6 +188,8 @@ public class rollingMat : MonoBehaviour
 			//limite de 800 de vitesse
 			if(temp.x > 800)
 				temp.x = 800;
+			else if(temp.x < -800)
+				temp.x = -800;
 				
 			ac.rigidbody.velocity = temp;
 		}

@@ -7,7 +7,7 @@ public class keepOffsetParent : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		startOffset = transform.position;
+		startOffset = transform.position - transform.parent.position;
 	}
 	
 	// Update is called once per frame

@@ -1,28 +1,28 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 public class liquid : MonoBehaviour {
 	
-	private Actors ac;
-	private bool slow;
+	private List<Actors> acs = new List<Actors>();
 
 	void Start () {
 	}
 
 	void OnTriggerEnter(Collider c){
 		if (c.gameObject.tag == "Actor") {
-			ac = c.gameObject.GetComponent<Actors>();
-			slow = true;
+			acs.Add(c.gameObject.GetComponent<Actors>());
 		}
 	}
 	
 	void OnTriggerExit(Collider c){
 		if (c.gameObject.tag == "Actor") {
-			slow = false;
+			acs.Remove(c.gameObject.GetComponent<Actors>());
 		}
 	}
 	
 	void Update () {
-		if (slow){
+		acs.RemoveAll(ac => ac == null);
+		foreach (Actors ac in acs){
 			ac.rigidbody.velocity /= 1.025f;
 		}
 	}

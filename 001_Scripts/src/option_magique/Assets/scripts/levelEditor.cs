@@ -87,6 +87,10 @@ public class levelEditor : MonoBehaviour {
 					i--;
 				}
 				
+				if(indivLevel.Name == "triangle"){
+					i--;
+				}
+				
 				if(indivLevel.Name=="laserDoor"){
 					addObject(createLaserNoBtn());
 					laserDoor curDoor = puzzleElement[i].GetComponent<laserDoor>();
@@ -156,7 +160,12 @@ public class levelEditor : MonoBehaviour {
 					addObject(createPuncher());
 					puncher curPuncher = puzzleElement[i].GetComponent<puncher>();
 					curPuncher.transform.rotation = Quaternion.Euler(0,0,int.Parse(indivLevel.Attributes["rot"].Value));
-					curPuncher.otThis._position = new Vector2(float.Parse(indivLevel.Attributes["x"].Value) ,float.Parse(indivLevel.Attributes["y"].Value));
+					Vector2 tmp = new Vector2(float.Parse(indivLevel.Attributes["x"].Value) ,float.Parse(indivLevel.Attributes["y"].Value));
+					if(int.Parse(indivLevel.Attributes["rot"].Value)==180 || int.Parse(indivLevel.Attributes["rot"].Value)==270)
+						tmp.x = tmp.x+170;
+					if(int.Parse(indivLevel.Attributes["rot"].Value)==90 || int.Parse(indivLevel.Attributes["rot"].Value)==180)
+						tmp.y = tmp.y-170;
+					curPuncher.otThis._position = tmp;
 				}
 				if(indivLevel.Name=="rollingmat"){
 					addObject(createRolling(int.Parse(indivLevel.Attributes["length"].Value)));
@@ -247,7 +256,7 @@ public class levelEditor : MonoBehaviour {
 			//Sauvegarde du Start
 			if(currentObj.name.Substring(0,1)=="z"){
 				XmlElement curState = xmlDoc.CreateElement("Player");
-				if(currentObj == startZone.gameObject)
+				if(currentObj == startZone)
 					curState.SetAttribute("player","True");
 				else{
 					curState.SetAttribute("player","False");
@@ -910,7 +919,8 @@ public class levelEditor : MonoBehaviour {
 			tmpBtn[i] = curBtn;
 			i++;
 		}
-		tmpBtn[i] = createBtn(tmp.GetComponent<laserDoor>()).GetComponent<btnLaser>();
+		addObject(createBtn(tmp.GetComponent<laserDoor>()));
+		tmpBtn[i] = puzzleElement[numObj-1].GetComponent<btnLaser>();
 		tmp.GetComponent<laserDoor>().btns = tmpBtn;
 		
 		return tmp;
@@ -1021,7 +1031,7 @@ public class levelEditor : MonoBehaviour {
 			if(curObject != null){
 				if(Input.GetMouseButtonDown(0) && !clickedInterface){
 					clickRay = Camera.mainCamera.ScreenPointToRay(new Vector2(Input.mousePosition.x,Input.mousePosition.y));
-					if (Physics.Raycast(clickRay.origin, Vector3.forward, out clickHit, mask)){
+					if (Physics.Raycast(clickRay.origin, Vector3.forward, out clickHit, Mathf.Infinity, mask)){
 						if(clickHit.collider.gameObject.GetComponent<editorObject>()!=null){
 							curObject = clickHit.collider.gameObject.GetComponent<editorObject>();
 							justChanged = true;
@@ -1045,7 +1055,7 @@ public class levelEditor : MonoBehaviour {
 				if(Input.GetMouseButtonDown(0)){
 					
 					clickRay = Camera.mainCamera.ScreenPointToRay(new Vector2(Input.mousePosition.x,Input.mousePosition.y));
-					if (Physics.Raycast(clickRay.origin, Vector3.forward, out clickHit, mask)){
+					if (Physics.Raycast(clickRay.origin, Vector3.forward, out clickHit, Mathf.Infinity, mask)){
 						Debug.Log (clickHit.collider.gameObject.tag);
 						curObject = clickHit.collider.gameObject.GetComponent<editorObject>();
 						justChanged = true;
@@ -1056,7 +1066,7 @@ public class levelEditor : MonoBehaviour {
 			
 			if(Input.GetMouseButtonDown(1) && !clickedInterface){
 				clickRay = Camera.mainCamera.ScreenPointToRay(new Vector2(Input.mousePosition.x,Input.mousePosition.y));
-				if (Physics.Raycast(clickRay.origin, Vector3.forward, out clickHit, mask)){
+				if (Physics.Raycast(clickRay.origin, Vector3.forward, out clickHit, Mathf.Infinity, mask)){
 					
 					editorObject tmp = clickHit.collider.gameObject.GetComponent<editorObject>();
 					if(tmp != null){
@@ -1067,9 +1077,13 @@ public class levelEditor : MonoBehaviour {
 						}
 						if(clickHit.collider.gameObject.name.Substring(0,4) == "lase"){
 							foreach(btnLaser tmpBtn in clickHit.collider.gameObject.GetComponent<laserDoor>().btns){
-								Destroy(tmpBtn.gameObject);
+								removeObject(tmpBtn.GetComponent<editorObject>().slot);
 							}
 							clickHit.collider.gameObject.GetComponent<laserDoor>().btns = new btnLaser[0];
+						}
+						if(clickHit.collider.gameObject.name.Substring(0,4) == "btnL"){
+							laserDoor curDoor = clickHit.collider.gameObject.GetComponent<btnLaser>().curDoor;
+							curDoor.btns = System.Array.FindAll(curDoor.btns, curBtn => curBtn.gameObject != clickHit.collider.gameObject);
 						}
 						
 						//Remove
@@ -1081,7 +1095,7 @@ public class levelEditor : MonoBehaviour {
 			
 			if(Input.GetMouseButtonDown(2) && !clickedInterface){
 				clickRay = Camera.mainCamera.ScreenPointToRay(new Vector2(Input.mousePosition.x,Input.mousePosition.y));
-				if (Physics.Raycast(clickRay.origin, Vector3.forward, out clickHit, mask)){
+				if (Physics.Raycast(clickRay.origin, Vector3.forward, out clickHit, Mathf.Infinity, mask)){
 					editorObject tmp = clickHit.collider.gameObject.GetComponent<editorObject>();
 					if(tmp != null){
 						tmp.otThis.rotation += 45;

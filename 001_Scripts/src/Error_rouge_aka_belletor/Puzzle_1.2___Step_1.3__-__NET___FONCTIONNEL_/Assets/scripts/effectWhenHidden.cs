@@ -45,7 +45,7 @@ public class effectWhenHidden : MonoBehaviour {
 		}
 		curTime = time;
 		started = true;
-		theTween = Holoville.HOTween.HOTween.To(transform, time, new Holoville.HOTween.TweenParms().Prop("position", new Vector3(moveTo.x, moveTo.y, transform.position.z)));
+		if (move) theTween = Holoville.HOTween.HOTween.To(transform, time, new Holoville.HOTween.TweenParms().Prop("position", new Vector3(moveTo.x, moveTo.y, transform.position.z)));
 	}
 	
 	public void StopEffect () {

@@ -67,6 +67,7 @@ public class levelIcon : MonoBehaviour {
 
 		OT.ContainerByName("atlasInterface");
 		if (otThis.spriteContainer.isReady) {
+			hasDone = true;
 			otThis.frameIndex = supposedFrame;
 			if (otThis.frameIndex != trophy) {
 				tween = new OTTween(otThis, 0.6f, OTEasing.ElasticOut).Tween("size", new Vector2(0.005f, 0.005f), new Vector2(220f, 220f)).Wait(0.25f + 0.03f * lvl);
