@@ -31,10 +31,10 @@ public class Device
 		foreach (var start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
 			for (var d = new DirectoryInfo(start); d != null; d = d.Parent)
 			{
-				string p = Path.Combine(d.FullName, "002_Assets", "src", "Assets", "StreamingAssets");
+				string p = Path.Combine(d.FullName, "Assets", "StreamingAssets");
 				if (Directory.Exists(p)) return p;
 			}
-		throw new DirectoryNotFoundException("the shipped data folder 002_Assets/src/Assets/StreamingAssets");
+		throw new DirectoryNotFoundException("the shipped data folder Assets/StreamingAssets");
 	}
 
 	public void Frames(int n) { for (int i = 0; i < n; i++) Host.Frame(FrameTime); }
