@@ -34,7 +34,7 @@ public class btnSliderMainmenu : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		screenPos = new Vector2(pourScreenPos.x * Screen.width - 20f * ((float)Screen.width/1024f),pourScreenPos.y*Screen.height);
+		screenPos = new Vector2(pourScreenPos.x * Screen.width - 20f * (Screen.width/1024f),pourScreenPos.y*Screen.height);
 		hiddenPos = new Vector2(pourHiddenPos.x * Screen.width,pourHiddenPos.y*Screen.height);
 		screenColor = screenMat.color;
 		screenMat.color = screenColor;

@@ -38,7 +38,7 @@ public class btnSliderReset : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		startDepth = otThis.depth;
-		screenPos = new Vector2(pourScreenPos.x * Screen.width + 20f * ((float)Screen.width/1024f),pourScreenPos.y*Screen.height);
+		screenPos = new Vector2(pourScreenPos.x * Screen.width + 20f * (Screen.width/1024f),pourScreenPos.y*Screen.height);
 		hiddenPos = new Vector2(pourHiddenPos.x * Screen.width,pourHiddenPos.y*Screen.height);
 		screenColor = screenMat.color;
 		screenColor.a = 0f;

@@ -273,7 +273,7 @@ public class Actors : MonoBehaviour
 	{
 	
 	    
-        if ( Physics.Raycast(otActor.position, getVectorDifVec2ForShot(otActor.position, otActor.position -(OT.view.mouseWorldPosition - whereClicked)), out trajHit, 500, (int)manager.mask))
+        if ( Physics.Raycast(otActor.position, getVectorDifVec2ForShot(otActor.position, otActor.position -(OT.view.mouseWorldPosition - whereClicked)), out trajHit, 500, manager.mask))
          {
             if (!manager.t2.visible)
             {

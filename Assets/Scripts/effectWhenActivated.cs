@@ -142,7 +142,7 @@ public class effectWhenActivated : MonoBehaviour {
 				timeStarted = -1;
 				started = false;
 			}
-			if(Vector2.Distance((Vector2)thisTransform.position, (Vector2)position) < 2) {
+			if(Vector2.Distance(thisTransform.position, position) < 2) {
 				finished = true;
 			}
 			yield return new WaitForEndOfFrame();

@@ -13,7 +13,7 @@ public class followTouch : MonoBehaviour {
 	void Update () {
 		if (Input.GetMouseButton(0)){
 			ot.visible = true;
-			ot.position = (Vector2)Input.mousePosition;
+			ot.position = Input.mousePosition;
 		} else {
 			ot.visible = false;
 		}

@@ -334,11 +334,11 @@ public class puzzleManager : MonoBehaviour {
 			}
 		}
 		hasShownHint=false;
-		GameObject player = Instantiate(gameManager.getPlayerPrefab(),(Vector3)(Puzzles.playersPos),Quaternion.identity) as GameObject;
+		GameObject player = Instantiate(gameManager.getPlayerPrefab(),Puzzles.playersPos,Quaternion.identity) as GameObject;
 		gameManager.Player = player.GetComponent<Actors>();
 		gameManager.Player.otActor.image=(Texture2D) Resources.Load("tokens/token_"+gameManager.Player.theName);
 		gameManager.Player.otActor.size=new Vector2(115,115);
-		gameManager.Player.startScale=(Vector3) new Vector2(115,115);
+		gameManager.Player.startScale=new Vector2(115,115);
 		gameManager.Player.otActor.position = Puzzles.playersPos;
 		if(curWorld==1 && curPuzzle==2){
 			gameManager.Player.otActor.position=new Vector2(gameManager.Player.otActor.position.x-170,gameManager.Player.otActor.position.y-130);
@@ -640,7 +640,7 @@ public class puzzleManager : MonoBehaviour {
 								float.Parse(childpuzzle.Attributes["x"].Value),
 								float.Parse(childpuzzle.Attributes["y"].Value));
 							pPuncher.changeGloveRot(int.Parse(childpuzzle.Attributes["rot"].Value));
-							Puzzles.prefabDest[curObs]=leObstacle as GameObject;
+							Puzzles.prefabDest[curObs]=leObstacle;
 							pPuncher.init(new Vector2(0.5f,-0.5f),timeCatcher);
 						}
 						curObs++;
@@ -708,9 +708,9 @@ public class puzzleManager : MonoBehaviour {
 						float.Parse(childpuzzle.Attributes["y"].Value));
 						Puzzles.prefabDest[curObs] = _prefabDest;
 						Canon pCanon=Puzzles.prefabDest[curObs].GetComponent<Canon>();
-						pCanon.maxRotation=Mathf.RoundToInt((float)(int.Parse(childpuzzle.Attributes["maxRot"].Value)));
-						pCanon.startRotation=Mathf.RoundToInt((float)(int.Parse(childpuzzle.Attributes["startRot"].Value)));
-						pCanon.minRotation=Mathf.RoundToInt((float)(int.Parse(childpuzzle.Attributes["minRot"].Value)));
+						pCanon.maxRotation=Mathf.RoundToInt(int.Parse(childpuzzle.Attributes["maxRot"].Value));
+						pCanon.startRotation=Mathf.RoundToInt(int.Parse(childpuzzle.Attributes["startRot"].Value));
+						pCanon.minRotation=Mathf.RoundToInt(int.Parse(childpuzzle.Attributes["minRot"].Value));
 						pCanon.GetComponent<OTSprite>().rotation=pCanon.startRotation;
 						Transform fond=pCanon.transform.FindChild("canonFond").transform;
 						fond.transform.parent=null;
@@ -810,33 +810,33 @@ public class puzzleManager : MonoBehaviour {
 		XmlNodeList worldList = xmlDoc.GetElementsByTagName("World"+curWorld.ToString());
 		XmlNodeList puzzleList = worldList.Item(0).ChildNodes;
 		XmlElement elem = (XmlElement)puzzleList.Item(curPuzzle);
-		prevStars=int.Parse((elem as XmlElement).Attributes["stars"].Value);
-		if(int.Parse((elem as XmlElement).Attributes["stars"].Value)<Puzzles.collectedStars){
+		prevStars=int.Parse(elem.Attributes["stars"].Value);
+		if(int.Parse(elem.Attributes["stars"].Value)<Puzzles.collectedStars){
 			elem.SetAttribute("stars",Puzzles.collectedStars.ToString());
 		}
-		if(int.Parse((elem as XmlElement).Attributes["curBestShot"].Value)>Puzzles.shots || int.Parse((elem as XmlElement).Attributes["curBestShot"].Value)==0){
+		if(int.Parse(elem.Attributes["curBestShot"].Value)>Puzzles.shots || int.Parse(elem.Attributes["curBestShot"].Value)==0){
 			if(Puzzles.collectedStars==3){
 			elem.SetAttribute("curBestShot",Puzzles.shots.ToString());
 			}
 		}
 		elem.SetAttribute("completed","True");
-		bestShot = int.Parse((elem as XmlElement).Attributes["bestShot"].Value);
+		bestShot = int.Parse(elem.Attributes["bestShot"].Value);
 		if(Puzzles.collectedStars>prevStars){
 			gameManager.addStar(Puzzles.collectedStars-prevStars);
 		}
 		newTrophy=false;
-		if(bool.Parse((elem as XmlElement).Attributes["gaveTrophy"].Value)==true){
+		if(bool.Parse(elem.Attributes["gaveTrophy"].Value)==true){
 			newTrophy=false;
 		}
-		if(Puzzles.shots<=int.Parse((elem as XmlElement).Attributes["bestShot"].Value) && bool.Parse((elem as XmlElement).Attributes["gaveTrophy"].Value)==false && Puzzles.collectedStars==3){
+		if(Puzzles.shots<=int.Parse(elem.Attributes["bestShot"].Value) && bool.Parse(elem.Attributes["gaveTrophy"].Value)==false && Puzzles.collectedStars==3){
 			gameManager.addTrophy();
 			elem.SetAttribute("gaveTrophy",true.ToString());
 			newTrophy=true;
 		}
 		unlockedP=string.Empty;
-		if((elem as XmlElement).Attributes["player"]!=null){
-			if(bool.Parse((elem as XmlElement).Attributes["gavePlayer"].Value)==false && Puzzles.collectedStars==3 && Puzzles.shots<=bestShot){
-				unlockedP=(elem as XmlElement).Attributes["player"].Value;
+		if(elem.Attributes["player"]!=null){
+			if(bool.Parse(elem.Attributes["gavePlayer"].Value)==false && Puzzles.collectedStars==3 && Puzzles.shots<=bestShot){
+				unlockedP=elem.Attributes["player"].Value;
 				elem.SetAttribute("gavePlayer",true.ToString());
 			}
 		}

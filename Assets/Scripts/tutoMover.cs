@@ -27,7 +27,7 @@ public class tutoMover : MonoBehaviour {
 		}
 		foreach(GameObject obj in gManager.pManager.Puzzles.prefabDest) {
 			
-			if(obj.name.ToString().Substring(0,5) == "Mover") {
+			if(obj.name.Substring(0,5) == "Mover") {
 
 				if(mover == null) {
 					mover = obj.GetComponent<OTSprite>();

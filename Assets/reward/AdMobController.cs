@@ -13,7 +13,7 @@ public class AdMobController : MonoBehaviour
 	{
 		if(s_Controller == null)
 		{
-			s_Controller = this as AdMobController;
+			s_Controller = this;
 		}
 
 		jo = new AndroidJavaObject("com.example.admob.AdMob", new object[0]);
