@@ -26,7 +26,6 @@ public class effectWhenActivated : MonoBehaviour {
 	public effectWhenHidden hiddenEffect;
 	void Start() {
 		thisTransform = this.transform;
-		hiddenEffect = null;
 		hiddenEffect = this.GetComponent<effectWhenHidden>();
 		dOffset = this.GetComponent<dependOffsetManager>();
 		

@@ -22,7 +22,6 @@ public class effectWhenHidden : MonoBehaviour {
 	
 	void Start () {
 		theTween = null;
-		activationEffect = null;
 		activationEffect = GetComponent<effectWhenActivated>();
 	}
 

@@ -149,8 +149,6 @@ public class newTeamMode : MonoBehaviour {
 	
 	public string getRandomUnlockToken () {
 		
-		string toRet = string.Empty;
-		
 		string[] tokens = new string[getNumTokens()];
 		int j = 0;
 		
@@ -164,9 +162,7 @@ public class newTeamMode : MonoBehaviour {
 			}
 		}
 		
-		toRet = tokens[(Mathf.RoundToInt(Random.Range(-0.49f, tokens.Length-0.51f)))];
-		
-		return toRet;
+		return tokens[(Mathf.RoundToInt(Random.Range(-0.49f, tokens.Length-0.51f)))];
 	}
 	
 	public void unlockPlayer (string _name) {
@@ -257,18 +253,13 @@ public class newTeamMode : MonoBehaviour {
 		
 		XmlNodeList players = xmlDoc.GetElementsByTagName ("player");
 		
-		int CoastersNb = 0;
-		CoastersNb = players.Count;
-		
-		Coasters = new coastersInv[CoastersNb];
+		Coasters = new coastersInv[players.Count];
 		
 		int i = 0;
 		
 		foreach(XmlNode node in players) {
 			
-			XmlNodeList playerChildNodes;
-			
-			playerChildNodes = node.ChildNodes;
+			XmlNodeList playerChildNodes = node.ChildNodes;
 			
 			GameObject inst = (GameObject) Instantiate(Resources.Load("Prefabs/teamMode/CoasterInv"));
 			Coasters[i] = inst.GetComponent<coastersInv>();

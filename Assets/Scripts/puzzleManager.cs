@@ -84,7 +84,6 @@ public class puzzleManager : MonoBehaviour {
 	bool hasShownHint;
 	public float beforeCan;
 	float timeAutoSkipInfo;
-	static Dictionary<string, int> db;
 	
 	void Start(){
 		gameManager=GetComponent<GameManager>();
@@ -468,9 +467,6 @@ public class puzzleManager : MonoBehaviour {
 							float.Parse(childpuzzle.Attributes["x"].Value),
 							float.Parse(childpuzzle.Attributes["y"].Value));
 						Puzzles.Zones[curZone].GetComponent<OTSprite>().rotation = float.Parse(childpuzzle.Attributes["rot"].Value);
-						Bounds zoneBounds = Puzzles.Zones[curZone].collider.bounds;
-						Vector3 zoneSizeToSet = zoneBounds.size;
-						zoneSizeToSet.Set(0.8f,0.8f,0.8f);
 						curZone++;
 						if(bool.Parse(childpuzzle.Attributes["player"].Value)){
 							Puzzles.playersPos = new Vector2((float.Parse(childpuzzle.Attributes["x"].Value)+( Puzzles.Zones[curZone-1].otThis.size.x/2)), float.Parse(childpuzzle.Attributes["y"].Value)- (Puzzles.Zones[curZone-1].otThis.size.y/2));
