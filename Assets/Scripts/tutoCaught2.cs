@@ -45,7 +45,7 @@ public class tutoCaught2 : MonoBehaviour {
 			{
 				if (gManager.Player.curZone != null)
 				{
-					if (("z23(Clone)")!= gManager.Player.curZone.name)
+					if (nameZone != gManager.Player.curZone.name)
 					{
 						if (otThis.visible == false)
 						{
